@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace WelbeLix
+{
+    public class CameraScaleIphoneX : MonoBehaviour
+    {
+        void Start()
+        {
+
+        }
+    }
+}

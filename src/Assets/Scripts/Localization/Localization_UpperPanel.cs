@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace WelbeLix {
+	public class Localization_UpperPanel : MonoBehaviour {
+
+	}
+
+}
