@@ -21,14 +21,14 @@ namespace WelbeLix
         private void Awake()
         {
             instance=this;
-            if (Settings.authType==Settings.AuthType.None || Application.internetReachability==NetworkReachability.NotReachable)
+            if (Settings.authType==Settings.AuthorizationType.None || Application.internetReachability==NetworkReachability.NotReachable)
             {
                 gameObject.SetActive(false);
             }
           
         }
 
-        public static void StartLoading(int loadCount)
+        public static void StartLoading(int loadCount = 1)
         {
             instance.startLoadProcess(loadCount);
         }
@@ -38,7 +38,7 @@ namespace WelbeLix
             instance.plusLoaded();
         }
 
-        public static void Stop(float delay)
+        public static void Stop(float delay = 0f)
         {
             instance.LoadStop(delay);
         }

@@ -14,6 +14,7 @@ namespace WelbeLix
 		private bool canClick = true;
 
 		private static MenuManager instance;
+		private static InfiniteScroll scroller { get { return InfiniteScroll.instance; } }
 
 		[SerializeField] private RectTransform loginRect, guestRect, guest2Rect, mainRect, gameplayRect, gamePickRect, badgesRect,
 			cashGamesRect, tournamentRect, freeChipsRect, buyChipsRect;

@@ -280,7 +280,7 @@ namespace WelbeLix
 
         void DiscountEnd()
         {
-            StartCoroutine(FrontEndManager.instance.getGameConfig);
+            StartCoroutine(FrontEndManager.instance.get_getGameConfig());
         }
 
         public void ToggleSwitched()

@@ -2272,7 +2272,7 @@ namespace WelbeLix
                 channel_game_server.publish(data);
         }
             
-        public void sendFindRoom(string roomType, bool isTournament)
+        public void sendFindRoom(string roomType, bool isTournament = false)
         {
             if (channel_user_server != null)
             {
@@ -2995,6 +2995,7 @@ namespace WelbeLix
             WWWForm form = new WWWForm();
             form.AddField("userId", _playerId);
             WWW www = new WWW(url_tournament_get_user, form);
+            StartCoroutine(post_tournamentGetUserIE(www));
         }
 
         IEnumerator post_tournamentGetUserIE(WWW www)

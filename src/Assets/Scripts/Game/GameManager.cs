@@ -549,7 +549,7 @@ namespace WelbeLix {
             BotAvatars.ResetAvatars();
             PlayerIngameChipsPanel.instance.Close();
         }
-        public void StartWaiting(string roomType, bool isTournament)
+        public void StartWaiting(string roomType, bool isTournament = false)
         {
             ShowGameUI(false);
             ResetStates();

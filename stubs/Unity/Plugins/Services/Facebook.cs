@@ -1,0 +1,123 @@
+// Stand-in for the Facebook SDK (Facebook.Unity): initialises and signs in, on the next frame, as a fixed
+// local test account; sharing and invitations succeed with no effect.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public delegate void InitDelegate();
+
+    public delegate void HideUnityDelegate(bool isUnityShown);
+
+    public delegate void FacebookDelegate<T>(T result) where T : IResult;
+
+    public interface IResult
+    {
+        string Error { get; }
+        bool Cancelled { get; }
+        string RawResult { get; }
+    }
+
+    public interface ILoginResult : IResult
+    {
+        AccessToken AccessToken { get; }
+    }
+
+    public interface IShareResult : IResult
+    {
+        string PostId { get; }
+    }
+
+    public interface IAppRequestResult : IResult
+    {
+        string RequestID { get; }
+    }
+
+    public class AccessToken
+    {
+        public const string TestUserId = "100000000000001";
+        public const string TestTokenString = "local-test-facebook-token";
+
+        internal AccessToken(string tokenString, string userId)
+        {
+            TokenString = tokenString;
+            UserId = userId;
+        }
+
+        public static AccessToken CurrentAccessToken { get; internal set; }
+        public string TokenString { get; private set; }
+        public string UserId { get; private set; }
+    }
+
+    internal class Result : ILoginResult, IShareResult, IAppRequestResult
+    {
+        public string Error { get; set; }
+        public bool Cancelled { get; set; }
+        public string RawResult { get; set; }
+        public AccessToken AccessToken { get; set; }
+        public string PostId { get; set; }
+        public string RequestID { get; set; }
+    }
+
+    public static class FB
+    {
+        static FB()
+        {
+            EngineLoop.Resetting += () =>
+            {
+                IsInitialized = false;
+                AccessToken.CurrentAccessToken = null;
+            };
+        }
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+
+        public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
+        {
+            NextFrame.Run(() =>
+            {
+                IsInitialized = true;
+                onInitComplete?.Invoke();
+            });
+        }
+
+        public static void ActivateApp()
+        {
+        }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+        {
+            NextFrame.Run(() =>
+            {
+                var token = new AccessToken(AccessToken.TestTokenString, AccessToken.TestUserId);
+                AccessToken.CurrentAccessToken = token;
+                callback?.Invoke(new Result
+                {
+                    AccessToken = token,
+                    RawResult = "{\"user_id\":\"" + token.UserId + "\",\"access_token\":\"" + token.TokenString + "\"}"
+                });
+            });
+        }
+
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        public static void ShareLink(Uri contentURL, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
+            FacebookDelegate<IShareResult> callback = null)
+        {
+            NextFrame.Run(() => callback?.Invoke(new Result { PostId = "local-test-post", RawResult = "{\"postId\":\"local-test-post\"}" }));
+        }
+
+        public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
+            IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "",
+            FacebookDelegate<IAppRequestResult> callback = null)
+        {
+            NextFrame.Run(() => callback?.Invoke(new Result { RequestID = "local-test-request", RawResult = "{\"request\":\"local-test-request\"}" }));
+        }
+    }
+}
