@@ -5,13 +5,14 @@
 //   "replies": a list of { "event": n, "match": {fields}, "batches": [[messages], ...],
 //              "reset": true, "cancelPending": true }.
 //   The first reply of that event number whose "match" fields equal the published ones gives the
-//   next of its batches (after the last, the first again). "reset" sends every reply back to its
-//   first batch first (a new game); "cancelPending" drops the messages not yet sent.
-//   A message is { "to": "user" | "room", "delay": ms, "data": {...} } (sent after waiting "delay"
-//   milliseconds of real time, as other players think) or { "part": name } for the messages of
-//   "parts"[name]; GameServer.Push(name) sends a part at once. "user" is the player's user_<id>_client channel, "room" the
-//   room_<roomId>_client channel of the last JOIN_ROOM. A string "$field" in the data is the
-//   value of that field as the client last published it (e.g. "$roomType", "$emojiId").
+//   next of its batches (after the last, the first again). "reset" first sends every reply back
+//   to its first batch (a new game); "cancelPending" drops the messages not yet sent.
+//   A message is { "to": "user" | "room", "delay": ms, "data": {...} }, sent after "delay"
+//   milliseconds of real time (other players thinking), or { "part": name } for the messages of
+//   "parts"[name]; GameServer.Push(name) sends a part at once.
+//   "user" is the player's user_<id>_client channel, "room" the room_<roomId>_client channel of
+//   the last JOIN_ROOM. A string "$field" in the data is the value of that field as the client
+//   last published it (e.g. "$roomType", "$emojiId").
 // A channel's messages wait (up to two seconds) until the client has subscribed to it.
 
 using System.Net.WebSockets;
@@ -159,9 +160,16 @@ internal class SocketSession
                 string channel = ChannelName(data);
                 if (channel != null && channel.EndsWith("_server") && data["data"] is JsonObject message)
                 {
-                    lock (outgoing)
+                    try
                     {
-                        Answer(channel, message);
+                        lock (outgoing)
+                        {
+                            Answer(channel, message);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Console.Error.WriteLine("Game server stand-in: socket.json: " + e.Message);
                     }
                 }
                 break;
@@ -261,14 +269,24 @@ internal class SocketSession
         {
             foreach (string key in obj.Select(field => field.Key).ToList())
             {
-                obj[key] = Fill(obj[key]);
+                JsonNode child = obj[key];
+                JsonNode filled = Fill(child);
+                if (filled != child)
+                {
+                    obj[key] = filled;
+                }
             }
         }
         else if (node is JsonArray array)
         {
             for (int i = 0; i < array.Count; i++)
             {
-                array[i] = Fill(array[i]);
+                JsonNode child = array[i];
+                JsonNode filled = Fill(child);
+                if (filled != child)
+                {
+                    array[i] = filled;
+                }
             }
         }
         return node;
@@ -301,9 +319,9 @@ internal class SocketSession
         {
             await foreach (var (sentGeneration, delay, channel, data) in outgoing.Reader.ReadAllAsync(stop))
             {
-                if (delay > 0 && sentGeneration == generation)
+                for (int waited = 0; waited < delay && sentGeneration == generation; waited += 10)
                 {
-                    await Task.Delay(delay, stop);
+                    await Task.Delay(10, stop);
                 }
                 for (int waited = 0; waited < 2000 && sentGeneration == generation && !Subscribed(channel); waited += 10)
                 {
