@@ -29,7 +29,13 @@ namespace Player
 
         public static GameObject Find(string name)
         {
-            return EngineLoop.Objects.FirstOrDefault(o => o != null && o.name == name && o.activeInHierarchy);
+            return EngineLoop.Objects.FirstOrDefault(o => o != null && o.name == name && Shown(o));
+        }
+
+        // Active, and not under a disabled canvas (which draws nothing and takes no touches).
+        public static bool Shown(GameObject target)
+        {
+            return target.activeInHierarchy && !target.GetComponentsInParent<Canvas>(true).Any(c => !c.enabled);
         }
 
         public static bool Click(string name)
@@ -40,6 +46,10 @@ namespace Player
                 return false;
             }
             var pointer = new PointerEventData(EventSystem.current);
+            foreach (var handler in target.GetComponents<IPointerEnterHandler>())
+            {
+                handler.OnPointerEnter(pointer);
+            }
             foreach (var handler in target.GetComponents<IPointerDownHandler>())
             {
                 handler.OnPointerDown(pointer);
@@ -51,6 +61,10 @@ namespace Player
             foreach (var handler in target.GetComponents<IPointerClickHandler>())
             {
                 handler.OnPointerClick(pointer);
+            }
+            foreach (var handler in target.GetComponents<IPointerExitHandler>())
+            {
+                handler.OnPointerExit(pointer);
             }
             Button button = target.GetComponent<Button>();
             if (button != null && button.isActiveAndEnabled && button.interactable)
@@ -81,7 +95,7 @@ namespace Player
         public static string Screen()
         {
             var screen = new StringBuilder();
-            foreach (GameObject shown in EngineLoop.Objects.Where(o => o != null && o.activeInHierarchy).ToList())
+            foreach (GameObject shown in EngineLoop.Objects.Where(o => o != null && Shown(o)).ToList())
             {
                 foreach (Text label in shown.GetComponents<Text>())
                 {

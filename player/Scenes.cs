@@ -3,8 +3,8 @@ using WelbeLix;
 
 namespace Player
 {
-    // What each scene holds, as the scene files would give it.
-    public static class Scenes
+    // What each scene holds, as the scene files would give it. The Main scene is built in MainScene*.cs.
+    public static partial class Scenes
     {
         public static void Register()
         {
@@ -28,13 +28,6 @@ namespace Player
         private static void BuildMainMenuLoading()
         {
             new GameObject("MainMenuLoading").AddComponent<SceneLoading>();
-            new GameObject("LoginLoading").AddComponent<LoginLoading>();
-        }
-
-        private static void BuildMain()
-        {
-            new GameObject("MainCanvas").AddComponent<MainCanvas>();
-            new GameObject("Main").AddComponent<MainScene>();
         }
     }
 }

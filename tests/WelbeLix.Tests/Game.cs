@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Player;
 using UnityEngine;
 
@@ -21,9 +23,32 @@ namespace WelbeLix.Tests
         public static void Start(string dataPath)
         {
             System.Environment.SetEnvironmentVariable("WELBELIX_DATA_PATH", dataPath);
+            EndPreviousStart();
             EngineLoop.Reset();
             Scenes.Register();
             EngineLoop.LoadScene("Splash");
+        }
+
+        // The previous start ends as its process would: it quits (its socket closes, with no reconnecting), and the
+        // game's static handlers, objects and socket that a new process would not have are dropped.
+        private static void EndPreviousStart()
+        {
+            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            var socket = (ScClient.Socket)typeof(FrontEndManager).GetField("socket", statics).GetValue(null);
+            socket?.setListerner(null);
+            EngineLoop.Quit();
+            foreach (System.Type type in typeof(MenuManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            {
+                foreach (FieldInfo field in type.GetFields(statics))
+                {
+                    System.Type kind = field.FieldType;
+                    if (!field.IsLiteral && !field.IsInitOnly && (typeof(System.Delegate).IsAssignableFrom(kind)
+                        || typeof(UnityEngine.Object).IsAssignableFrom(kind) || kind.Namespace == "ScClient"))
+                    {
+                        field.SetValue(null, null);
+                    }
+                }
+            }
         }
 
         public static bool StepUntil(System.Func<bool> done, float seconds = 30f)
@@ -42,6 +67,66 @@ namespace WelbeLix.Tests
         public static bool Shown(string name)
         {
             return Commands.Find(name) != null;
+        }
+
+        // Game time passing, as a person waits for a panel to slide in.
+        public static void Wait(float seconds)
+        {
+            StepUntil(() => false, seconds);
+        }
+
+        // The game server stand-in, in-process on a free port, with the game pointed at it.
+        public static GameServer StartServer(string dataDir = null)
+        {
+            var server = new GameServer(dataDir);
+            int port = server.Start();
+            System.Environment.SetEnvironmentVariable("GAME_API_HOST", "127.0.0.1:" + port);
+            return server;
+        }
+
+        // A copy of the server's data folder, to change an answer in.
+        public static string CopyServerData()
+        {
+            string copy = NewDataPath();
+            string data = Path.Combine(System.AppContext.BaseDirectory, "data");
+            foreach (string file in Directory.GetFiles(data, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(copy, Path.GetRelativePath(data, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return copy;
+        }
+
+        // A first start on a fresh data folder, through the language choice (English) to the Main scene.
+        public static void StartInEnglish(string dataPath)
+        {
+            Start(dataPath);
+            StepUntil(() => Shown("btnEnglish"));
+            Commands.Click("btnEnglish");
+            StepUntil(() => Shown("loginGuestButton"));
+        }
+
+        // Steps frames in real time, for answers that come over the network.
+        public static bool WaitUntil(System.Func<bool> done, float seconds = 20f)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds)
+            {
+                if (done())
+                {
+                    return true;
+                }
+                EngineLoop.Step(Frame);
+                System.Threading.Thread.Sleep(5);
+            }
+            return done();
+        }
+
+        public static string Text(string name)
+        {
+            GameObject shown = Commands.Find(name);
+            return shown != null ? shown.GetComponent<UnityEngine.UI.Text>()?.text : null;
         }
     }
 }

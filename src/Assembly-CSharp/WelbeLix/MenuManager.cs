@@ -26,6 +26,8 @@ namespace WelbeLix
 		[SerializeField] private Button loginFBButton, loginOKButton, loginGuestButton,
             submitGuestButton, cancelGuestButton, guest2YesButton, guest2NoButton,
             upperPanelBuyRedChipsButton, upperPanelBuyGoldChipsButton, upperPanelBuyChips2Button, upperPanelVIPButton, upperPanelFreeChipsButton;
+		[SerializeField] private InputField guestNameInput;
+		[SerializeField] private Toggle guestMaleToggle;
 
 		[Space] 
 		[SerializeField] private Button[] toGamePickButtons;
@@ -101,6 +103,8 @@ namespace WelbeLix
 			loginGuestButton.onClick.AddListener(onGuestButton);
 			cancelGuestButton.onClick.AddListener(toLogin);
 			guest2NoButton.onClick.AddListener(toGuestfromGuest2);
+			submitGuestButton.onClick.AddListener(GoToGuest2);
+			guest2YesButton.onClick.AddListener(() => { FrontEndManager.instance.PostGuestLogin(guestNameInput.text, guestMaleToggle.isOn); });
 
 			upperPanelBuyRedChipsButton.onClick.AddListener(() =>
 			{

@@ -25,7 +25,8 @@ namespace UnityEngine.Networking
         {
             data = new byte[0];
             responseHeaders = new Dictionary<string, string>();
-            Task.Run(() => Run(method, GameApiHost.Redirect(url), body, contentType, headers));
+            string target = GameApiHost.Redirect(url);
+            Task.Run(() => Run(method, target, body, contentType, headers));
         }
 
         private async Task Run(string method, string url, byte[] body, string contentType, Dictionary<string, string> headers)

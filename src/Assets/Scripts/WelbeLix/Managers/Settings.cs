@@ -137,6 +137,7 @@ namespace WelbeLix
 
         public static void SetSoundMute(bool muted)
         {
+            isSoundMuted = muted;
             if (onSoundChange != null)
                 onSoundChange(muted);
             PlayerPrefs.SetInt("soundMuted", muted ? 1 : 0);
@@ -144,6 +145,7 @@ namespace WelbeLix
 
         public static void SetMusicMute(bool muted)
         {
+            isMusicMuted = muted;
             if (onMusicChange != null)
                 onMusicChange(muted);
             PlayerPrefs.SetInt("musicMuted", muted ? 1 : 0);
