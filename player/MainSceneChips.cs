@@ -73,6 +73,7 @@ namespace Player
             Hide(offers);
 
             BuildRealCardForm(Get<RealCardGiftSubmitForm>(popUps, "realCardSubmitForm"));
+            BuildVIP();
         }
 
         // The shop: red chips, gold chips and VIP tabs, four red packs, three gold and three VIP.
@@ -127,6 +128,9 @@ namespace Player
             Set(chipsOffer, "animationId", "chipsCardOffer");
             Set(vipOffer, "animationId", "vipCardOffer");
             Hide(Get<GameObject>(chipsOffer, "offerLayoutGameobject"), Get<GameObject>(vipOffer, "offerLayoutGameobject"));
+            // The offers turn while their tab shows.
+            toggles[0].onValueChanged.AddListener(on => { if (on != chipsOffer.IsActive) chipsOffer.ToggleAnimation(); });
+            toggles[2].onValueChanged.AddListener(on => { if (on != vipOffer.IsActive) vipOffer.ToggleAnimation(); });
         }
 
         // The wheel of fortune in the second submenu: twelve sectors, the lights around them, spin and stop;
@@ -218,7 +222,67 @@ namespace Player
                 Set(form, "countriesAsset", new TextAsset(reader.ReadToEnd()));
             }
             Add<Localization_RealCardOffer>(root, "realCardTexts");
+            Press(root, "realCardSubmitButton", form.Submit);
+            Press(root, "realCardCancelButton", () => { form.Cancel(); form.gameObject.SetActive(false); });
+            GameObject result = Get<GameObject>(form, "popupPanel");
+            Move(form, "successPanel", result.transform);
+            Move(form, "failPanel", result.transform);
+            Press(result.transform, "realCardResultOkButton", () =>
+            {
+                Hide(Get<GameObject>(form, "successPanel"), Get<GameObject>(form, "failPanel"), result, form);
+            });
             Hide(Get<GameObject>(form, "successPanel"), Get<GameObject>(form, "failPanel"), Get<GameObject>(form, "popupPanel"), form);
+        }
+
+        // The VIP popups' buttons: get VIP opens the shop's VIP tab, the buy popup buys a pack through the store,
+        // the name popup saves a VIP name or erases the leave rate. The upper panel's avatar opens the VIP info
+        // (a simple player) or the name popup (a VIP).
+        private static void BuildVIP()
+        {
+            GameObject required = Get<GameObject>(popUps, "vipRequiredGameobject");
+            GameObject expired = Get<GameObject>(popUps, "vipExpiredGameobject");
+            GameObject info = Get<GameObject>(popUps, "vipInfoGameobject");
+            GameObject buy = Get<GameObject>(popUps, "vipBuyGameobject");
+            GameObject editName = Get<GameObject>(popUps, "vipEditNameGameobject");
+
+            Press(required.transform, "vipRequiredGetButton", () => ToVIPShop(required));
+            Press(required.transform, "vipRequiredLaterButton", () => required.SetActive(false));
+            Press(expired.transform, "vipExpiredRenewButton", () => ToVIPShop(expired));
+            Press(expired.transform, "vipExpiredCloseButton", () => expired.SetActive(false));
+            Press(info.transform, "vipInfoGetButton", () => { info.SetActive(false); PopUps.VIP_Buy(); });
+            Press(info.transform, "vipInfoCloseButton", () => info.SetActive(false));
+            for (int i = 0; i < 3; i++)
+            {
+                int pack = i;
+                Press(buy.transform, "vipBuyPack" + i, () => IAPManager.PurchaseProduct_VIP(pack));
+            }
+            Press(buy.transform, "vipBuyCloseButton", () => buy.SetActive(false));
+
+            InputField vipName = Add<InputField>(editName.transform, "vipNameInput");
+            Press(editName.transform, "vipNameSaveButton", () =>
+            {
+                FrontEndManager.instance.post_changeVipName(vipName.text);
+                MenuManager.ChangeName(vipName.text);
+                editName.SetActive(false);
+            });
+            Press(editName.transform, "vipNameCancelButton", () => editName.SetActive(false));
+            Press(editName.transform, "eraseLeaveRateButton", () => FrontEndManager.instance.post_eraseLeaveRate());
+
+            Press(Get<GameObject>(menu, "avatarSimpleGameobject").transform, "vipInfoButton", PopUps.VIP_Info);
+            Press(Get<GameObject>(menu, "avatarVIPGameobject").transform, "vipEditButton", PopUps.VIP_EditName);
+        }
+
+        private static void ToVIPShop(GameObject popup)
+        {
+            popup.SetActive(false);
+            MenuManager.StaticSwitchMenuElement("BuyChips VIP");
+        }
+
+        private static Button Press(Transform parent, string name, UnityEngine.Events.UnityAction action)
+        {
+            Button button = Add<Button>(parent, name);
+            button.onClick.AddListener(action);
+            return button;
         }
     }
 }

@@ -110,6 +110,43 @@ namespace Player
             Set(One(Add<Gifts>(table, "Gifts")), "giftSprites", Assets<Sprite>("gift", 6));
             Set(One(Add<Emojies>(table, "Emojies")), "emojiSprites", Assets<Sprite>("emoji", 6));
             Set(One(Add<BotAvatars>(table, "BotAvatars")), "avatarSprites", Assets<Sprite>("bot", 14));
+
+            BuildSeats(game, (CardsManager)singles[typeof(CardsManager)], gifts);
+        }
+
+        // The player sits at the bottom; the bottom and right seats show their team's round score. Each seat's objects
+        // are named after the seat ("topNameText", "leftTalkText", "rightUserButton" ...) so that the four can be told
+        // apart; the cards show their face or back by the card's name; the gifts' buy buttons are named after their gift.
+        private static void BuildSeats(GameManager game, CardsManager cards, GiftsPanel gifts)
+        {
+            foreach (string seat in new[] { "bottom", "top", "left", "right" })
+            {
+                User user = Get<User>(game, seat + "User");
+                Set(user, "isPlayer", seat == "bottom");
+                Set(user, "haveScore", seat == "bottom" || seat == "right");
+                Get<Text>(user, "scoreText").text = "0";
+                Get<Text>(user, "levelText").text = "0";
+                Hide(Get<GameObject>(user, "avatarVIPGameobject"), Get<GameObject>(user, "avatarBotGameobject"), Get<RectTransform>(user, "loadingCircleRect"));
+                foreach (Transform child in user.GetComponentsInChildren<Transform>(true).Where(t => t != user.transform))
+                {
+                    child.name = seat + char.ToUpperInvariant(child.name[0]) + child.name.Substring(1);
+                }
+            }
+
+            Sprite back = Asset<Sprite>("back");
+            foreach (Card card in cards.GetComponentsInChildren<Card>(true))
+            {
+                Set(card, "frontSprite", Asset<Sprite>(card.name));
+                Set(card, "backSprite", back);
+                Get<Image>(card, "image").sprite = back;
+            }
+            Set(cards, "cardPlayTime", 0.3f);
+
+            foreach (GiftButton gift in gifts.GetComponentsInChildren<GiftButton>(true))
+            {
+                Get<Button>(gift, "buyButton").name = "buy_" + gift.GiftName;
+                Get<Text>(gift, "priceText").name = "price_" + gift.GiftName;
+            }
         }
 
         // The 32 cards, named as the server names them ("7H" ... "AC"), and CardsManager's arrays of them by suit and rank.

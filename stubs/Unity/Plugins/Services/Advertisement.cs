@@ -1,4 +1,5 @@
-// Stand-in for the Unity Ads network: always ready; every ad shown finishes on the next frame.
+// Stand-in for the Unity Ads network: always ready (unless a test calls SetReadyForTests(false));
+// every ad shown finishes on the next frame.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -19,9 +20,21 @@ namespace UnityEngine.Advertisements
     {
         public static bool isInitialized { get; private set; }
 
+        private static bool ready = true;
+
         static Advertisement()
         {
-            EngineLoop.Resetting += () => isInitialized = false;
+            EngineLoop.Resetting += () =>
+            {
+                isInitialized = false;
+                ready = true;
+            };
+        }
+
+        // Stand-in only: a test makes the network have no ad to show.
+        public static void SetReadyForTests(bool value)
+        {
+            ready = value;
         }
 
         public static void Initialize(string gameId, bool testMode = false)
@@ -31,7 +44,7 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId = null)
         {
-            return true;
+            return ready;
         }
 
         public static void Show(string placementId, ShowOptions options)

@@ -1,0 +1,326 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Player;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+namespace WelbeLix.Tests
+{
+    // Chips, rewards and offers, each from the menu as a signed-in guest would reach them.
+    public class ChipsTests : IDisposable
+    {
+        private GameServer server;
+
+        [Fact]
+        public void FreeChipsVideoIsViewedAndTheRedChipsGrowOrNoAdsShows()
+        {
+            SignIn();
+            Assert.True(Commands.Click("upperPanelFreeChipsButton"));
+            Assert.True(Step(() => Requested("/api/try_view_video")));
+            Assert.True(Step(() => Game.Shown("videoButton")));
+
+            Assert.True(Commands.Click("videoButton"));
+            Assert.True(Step(() => Red() == "3700"));
+            Assert.True(Requested("/api/video_viewed"));
+
+            Advertisement.SetReadyForTests(false);
+            Assert.True(Commands.Click("videoButton"));
+            Assert.True(Step(() => Game.Shown("NoAdsPopup")));
+        }
+
+        [Fact]
+        public void WheelSpinsStopsAndItsChestGivesTheRedReward()
+        {
+            SignIn();
+            Assert.True(Step(() => Game.Shown("wheelMenuButton")));
+            Assert.True(Commands.Click("wheelMenuButton"));
+            Assert.True(Step(() => Game.Shown("SpinBtnAnim")));
+            Assert.NotNull(Find<Text>("smallText", t => t.text == "1000"));
+
+            Assert.True(Commands.Click("SpinBtnAnim"));
+            Step(() => false, 1f);
+            Assert.True(Commands.Click("StopBtnAnim"));
+            Assert.True(Step(() => Requested("/api/wheel_rolled")));
+            Assert.True(Step(() => Game.Shown("getReward"), 15f));
+
+            Assert.True(Commands.Click("getReward"));
+            Assert.Equal("+1000", Label("score_text"));
+            Assert.True(Step(() => Red() == "4200", 10f));
+        }
+
+        [Fact]
+        public void ShopShowsStorePricesAnUnpaidPurchaseCreditsNothingAndAnApprovedOneShowsTheServersChips()
+        {
+            SignIn();
+            Assert.True(Commands.Click("upperPanelBuyRedChipsButton"));
+            Assert.True(Step(() => Game.Shown("redPack0")));
+            Step(() => false, 1f);
+            Assert.Equal("$0.99", Label("textsPricesRed", "redPack0"));
+            Assert.Equal("2X", Label("textsX", "redPack3"));
+            Assert.Equal("240000", Label("textsChips32", "redPack3"));
+            Assert.True(Game.Shown("ribbonGameobjects3"));
+
+            Assert.True(Commands.Click("redPack3"));
+            Step(() => false, 1f);
+            Assert.False(Requested("/api/buy_chips"));
+            Assert.Equal("3200", Red());
+
+            Assert.True(Commands.Click("tab2"));
+            Assert.True(Step(() => Game.Shown("vipPack2")));
+            Assert.Equal("$19.99", Label("price", "vipPack2"));
+            Assert.False(Game.Shown("redPack0"));
+            Assert.True(Commands.Click("tab1"));
+            Assert.Equal("$9.99", Label("price", "goldPack2"));
+
+            UnityPurchasing.ApprovePurchasesForTests(true);
+            Assert.True(Commands.Click("tab0"));
+            Assert.True(Commands.Click("redPack0"));
+            Assert.True(Step(() => Requested("/api/buy_chips")));
+            Assert.Contains("amount", server.Requests.Last(r => r.StartsWith("/api/buy_chips")));
+            Assert.True(Step(() => Red() == "18700", 10f));
+        }
+
+        [Fact]
+        public void VipPopupsLeadToTheShopAndTheVipNameAndLeaveRateReachTheServer()
+        {
+            SignIn();
+            Assert.True(Commands.Click("vipInfoButton"));
+            Assert.True(Game.Shown("vipInfoGameobject"));
+            Assert.True(Commands.Click("vipInfoGetButton"));
+            Assert.True(Game.Shown("vipBuyGameobject"));
+            Assert.True(Commands.Click("vipBuyPack0"));
+            Step(() => false, 1f);
+            Assert.False(Requested("/api/buy_chips"));
+            Assert.True(Commands.Click("vipBuyCloseButton"));
+
+            PopUps.VIP_Required();
+            Assert.True(Commands.Click("vipRequiredGetButton"));
+            Assert.True(Step(() => Game.Shown("vipPack0")));
+            Assert.False(Game.Shown("vipRequiredGameobject"));
+
+            PopUps.VIP_EditName();
+            Assert.True(Commands.Type("vipNameInput", "Dav"));
+            Assert.True(Commands.Click("vipNameSaveButton"));
+            Assert.True(Step(() => Requested("/api/changeVipName")));
+            Assert.Contains("Dav", server.Requests.Last(r => r.StartsWith("/api/changeVipName")));
+            Assert.Equal("Dav", Label("usernameText"));
+
+            PopUps.VIP_EditName();
+            Assert.True(Commands.Click("eraseLeaveRateButton"));
+            Assert.True(Step(() => Requested("/api/eraseLeaveRate")));
+        }
+
+        [Fact]
+        public void RealCardFormIsFilledRefusesAnEmptyFieldAndSubmits()
+        {
+            SignIn();
+            UnityPurchasing.ApprovePurchasesForTests(true);
+            Assert.True(Commands.Click("upperPanelBuyRedChipsButton"));
+            Assert.True(Step(() => Game.Shown("redPack3")));
+            Step(() => false, 1f);
+            Assert.True(Commands.Click("redPack3"));
+            Assert.True(Step(() => Game.Shown("realCardSubmitForm"), 10f));
+            Assert.True(Step(() => Input("email") == "davit.sargsyan@example.com"));
+            Assert.Equal("Armenia", Find<Dropdown>("countryDropdown").captionText.text);
+
+            Assert.True(Commands.Type("city", " "));
+            Assert.True(Commands.Click("realCardSubmitButton"));
+            Assert.True(Shown("warningGameobject", "city"));
+            Assert.False(Shown("warningGameobject", "email"));
+            Step(() => false, 0.5f);
+            Assert.False(Requested("/api/giveGiftCards"));
+
+            Assert.True(Commands.Type("city", "Gyumri"));
+            Assert.False(Shown("warningGameobject", "city"));
+            Assert.True(Commands.Click("realCardSubmitButton"));
+            Assert.True(Step(() => Game.Shown("successPanel")));
+            Assert.Contains("Gyumri", server.Requests.Last(r => r.StartsWith("/api/giveGiftCards")));
+            Assert.False(Game.Shown("failPanel"));
+        }
+
+        [Fact]
+        public void LevelUpBadgesFestivalsAndNotificationsShowTheirPopups()
+        {
+            SignIn();
+            Assert.True(Step(() => Game.Shown("levelUpPopUp")));
+            Assert.Equal("7", Label("levelText", "levelUpPopUp"));
+            Assert.Equal("+1000", Label("redChipsText", "levelUpPopUp"));
+            Assert.True(Step(() => Label("badgeNameText") == "Capot"));
+            Assert.Equal("Winter Festival", Label("festivalsText"));
+
+            Assert.True(Commands.Click("collectButton"));
+            Assert.True(Step(() => Red() == "4200", 10f));
+
+            server.Push("chargeUser");
+            Assert.True(Step(() => Requested("/api/checkNotifications")));
+            Assert.True(Step(() => Popups().Length == 2));
+            Commands.Click(Popups()[0].transform.Find("getRewardButton").gameObject.name);
+            Assert.True(Step(() => Red() == "5200", 10f));
+        }
+
+        [Fact]
+        public void FastGameVideoFindsAFastGame()
+        {
+            SignIn();
+            Assert.True(Commands.Click("toCashGamesButton"));
+            Assert.True(Step(() => Game.Shown("fastGameButton")));
+            Step(() => false, 2f);
+            Assert.True(Commands.Click("fastGameButton"));
+            Assert.True(Step(() => Game.Shown("FastGamePopup")));
+            Step(() => false, 0.5f);
+            Assert.True(Commands.Click("videoButton"));
+            Assert.True(Step(() => Requested("/api/fast_game_video_viewed")));
+            Assert.True(Step(() => !Game.Shown("FastGamePopup")));
+            Assert.True(Step(() => Received("\"fast\"")));
+        }
+
+        [Fact]
+        public void VideosNotYetAvailableShowTheirCountdowns()
+        {
+            SignIn(data =>
+            {
+                File.WriteAllText(Path.Combine(data, "try_view_video.json"), "{\"status\": false, \"ms\": 3725000}");
+                string auth = Path.Combine(data, "auth_native.json");
+                File.WriteAllText(auth, File.ReadAllText(auth)
+                    .Replace("\"willBeAvailableIn\": 0", "\"willBeAvailableIn\": 5400000")
+                    .Replace("\"video\": {\"allowed\": true}", "\"video\": {\"allowed\": false}"));
+            });
+            Assert.True(Commands.Click("upperPanelFreeChipsButton"));
+            Assert.True(Step(() => Label("textTimer") == "01:02:05"));
+            Assert.True(Commands.Click("videoButton"));
+            Step(() => false, 1f);
+            Assert.False(Requested("/api/video_viewed"));
+
+            Assert.True(Commands.Click("backButton"));
+            Step(() => false, 1f);
+            Assert.True(Commands.Click("toCashGamesButton"));
+            Assert.True(Step(() => Game.Shown("fastGameButton")));
+            Step(() => false, 2f);
+            Assert.True(Commands.Click("fastGameButton"));
+            Assert.True(Step(() => Game.Shown("timerText")));
+            Assert.Matches("^01:(30:00|29:5[0-9])$", Label("timerText"));
+            Assert.False(Find<Button>("videoButton").interactable);
+        }
+
+        public void Dispose()
+        {
+            UnityPurchasing.ApprovePurchasesForTests(false);
+            server?.Stop();
+        }
+
+        // Starts the server stand-in (on a copy of its data, which change may alter), the game, and signs in as a guest.
+        private void SignIn(Action<string> change = null)
+        {
+            string data = Game.CopyServerData();
+            change?.Invoke(data);
+            server = Game.StartServer(data);
+            // A fresh start of the game: no game is on (an earlier test's game leaves this static set).
+            MenuManager.inGame = false;
+            Game.StartInEnglish(Game.NewDataPath());
+            Assert.True(Commands.Click("loginGuestButton"));
+            Game.Wait(1);
+            Assert.True(Commands.Type("guestNameInput", "Davit"));
+            Assert.True(Commands.Click("submitGuestButton"));
+            Game.Wait(1);
+            Assert.True(Commands.Click("guest2YesButton"));
+            Assert.True(Step(() => Red() == "3200" && !Game.Shown("LoginLoading") && Requested("/api/getGameConfig"), 20f));
+            Step(() => false, 1f);
+        }
+
+        // Steps frames in real time (the server's answers take real time) until done, at most seconds.
+        private static bool Step(Func<bool> done, float seconds = 5f)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < seconds)
+            {
+                if (done())
+                {
+                    return true;
+                }
+                EngineLoop.Step(Game.Frame);
+                Thread.Sleep((int)(Game.Frame * 1000));
+            }
+            return done();
+        }
+
+        private bool Requested(string path)
+        {
+            return Count(path) > 0;
+        }
+
+        private int Count(string path)
+        {
+            lock (server.Requests)
+            {
+                return server.Requests.Count(r => r.StartsWith(path));
+            }
+        }
+
+        private bool Received(string text)
+        {
+            lock (server.Received)
+            {
+                return server.Received.Any(r => r.Contains(text));
+            }
+        }
+
+        private static T Find<T>(string name, Func<T, bool> where = null) where T : Component
+        {
+            return EngineLoop.Objects
+                .Where(o => o != null && o.name == name && o.activeInHierarchy)
+                .Select(o => o.GetComponent<T>())
+                .FirstOrDefault(c => c != null && (where == null || where(c)));
+        }
+
+        // The text of the shown label of that name (under the shown object named under, if given).
+        private static string Label(string name, string under = null)
+        {
+            Text label = EngineLoop.Objects
+                .Where(o => o != null && o.name == name && o.activeInHierarchy && (under == null || Above(o.transform, under)))
+                .Select(o => o.GetComponent<Text>())
+                .FirstOrDefault(t => t != null);
+            return label?.text;
+        }
+
+        private static bool Above(Transform transform, string name)
+        {
+            for (Transform t = transform.parent; t != null; t = t.parent)
+            {
+                if (t.name == name)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static bool Shown(string name, string under)
+        {
+            return EngineLoop.Objects.Any(o => o != null && o.name == name && o.activeInHierarchy && Above(o.transform, under));
+        }
+
+        private static string Red()
+        {
+            return Label("redChipsText", "upperPanelRect");
+        }
+
+        private static string Input(string name)
+        {
+            return Find<InputField>(name)?.text;
+        }
+
+        private static MenuAddResourcesPopup[] Popups()
+        {
+            return EngineLoop.Objects
+                .Where(o => o != null && o.activeInHierarchy)
+                .Select(o => o.GetComponent<MenuAddResourcesPopup>())
+                .Where(p => p != null)
+                .ToArray();
+        }
+    }
+}
