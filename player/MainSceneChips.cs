@@ -64,12 +64,24 @@ namespace Player
             Set(goldChips, "chipImages", Many<Image>(goldChips.transform, "chip", 5));
             Set(goldChips, "destinationRect", Get<RectTransform>(addResources, "yellowCollectPointRect"));
 
-            // The offers popup (rate us, update, pictures) and the real playing cards offers of the shop.
+            // The offers popup that the server's offers open after a won game: rate us (rated, rate, later), update
+            // (its title and texts go with the update button), and web offers in the web view, which lies over the
+            // screen outside the hidden popup.
             Offers offers = Get<Offers>(popUps, "offers");
-            Set(offers, "rateUsButtons", Many<Button>(offers.transform, "rateUs", 3));
-            Set(offers, "updateButtons", Many<Button>(offers.transform, "update", 2));
-            Set(offers, "updateTextGameobjects", Many<RectTransform>(offers.transform, "updateText", 3).Select(r => r.gameObject).ToArray());
-            Add<Localization_Offers>(offers.transform, "offersTexts");
+            Button[] rateUs = Many<Button>(offers.transform, "rateUs", 3);
+            Button[] update = Many<Button>(offers.transform, "update", 2);
+            Set(offers, "rateUsButtons", rateUs);
+            Set(offers, "updateButtons", update);
+            Localization_Offers offersTexts = Add<Localization_Offers>(offers.transform, "offersTexts");
+            string[] rateUsTexts = { "txt_rateus_1", "txt_rateus_2", "txt_rateus_3" };
+            for (int i = 0; i < 3; i++)
+            {
+                Move(offersTexts, rateUsTexts[i], rateUs[i].transform);
+            }
+            Move(offersTexts, "txt_update", update[0].transform);
+            string[] updateTexts = { "txt_update_title", "txt_update_text1", "txt_update_text2" };
+            Set(offers, "updateTextGameobjects", updateTexts.Select(t => Move(offersTexts, t, offers.transform).gameObject).ToArray());
+            Move(offers, "webView", popUps.transform);
             Hide(offers);
 
             BuildRealCardForm(Get<RealCardGiftSubmitForm>(popUps, "realCardSubmitForm"));

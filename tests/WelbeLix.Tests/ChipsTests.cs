@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Player;
 using UnityEngine;
@@ -207,10 +209,99 @@ namespace WelbeLix.Tests
             Assert.False(Find<Button>("videoButton").interactable);
         }
 
+        // The server's offers come after a won game, when the player declines a new one (GameEnd.OnNewGameCancel).
+        // Rate us: "Rate" opens the store page and sends rateUs (the game reads nothing from its answer), and the popup
+        // closes; update: "Update" opens the store page; a web offer: the web view loads the offer's page with the token.
+        [Fact]
+        public void AfterAWonGameTheServersOffersShowRateUsUpdateAndAWebOffer()
+        {
+            string offers = null;
+            SignIn(data => offers = Path.Combine(data, "getOffers.json"));
+            var opened = new List<string>();
+            Application.LogCallback log = (text, stack, type) =>
+            {
+                if (text.StartsWith("Application.OpenURL: "))
+                {
+                    opened.Add(text.Substring("Application.OpenURL: ".Length));
+                }
+            };
+            Application.logMessageReceived += log;
+            try
+            {
+                WinAGameAndDeclineTheNext();
+                Assert.True(Step(() => Game.Shown("rateUs1")));
+                Game.Wait(0.5f);
+                Assert.Equal("Rate", Label("txt_rateus_2"));
+                Assert.False(Game.Shown("update0"));
+                Assert.True(Commands.Click("rateUs1"));
+                Assert.True(Step(() => Requested("/api/rateUs")));
+                Assert.Contains("state=1", server.Requests.Last(r => r.StartsWith("/api/rateUs")));
+                Assert.Equal(Store, opened.Single());
+                Assert.False(Game.Shown("offers"));
+
+                File.WriteAllText(offers, "[{\"type\": 2, \"showOkButton\": true, \"showCloseButton\": true}]");
+                WinAGameAndDeclineTheNext();
+                Assert.True(Step(() => Game.Shown("update0")));
+                Game.Wait(0.5f);
+                Assert.Equal("A new version of the game is available.", Label("txt_update_text1"));
+                Assert.False(Game.Shown("rateUs1"));
+                Assert.True(Commands.Click("update0"));
+                Assert.Equal(new[] { Store, Store }, opened);
+                Assert.True(Commands.Click("update1"));
+                Assert.False(Game.Shown("offers"));
+
+                File.WriteAllText(offers, "[{\"type\": 3, \"url\": \"https://game-api.example/offers/winter?token=\"}]");
+                WinAGameAndDeclineTheNext();
+                Assert.True(Step(() => !string.IsNullOrEmpty(Find<UniWebView>("webView").url)));
+                Assert.Equal("https://game-api.example/offers/winter?token=" + FrontEndManager.instance.JWT + "&locale=EN", Find<UniWebView>("webView").url);
+                Assert.Equal(3, Count("/api/getOffers"));
+            }
+            finally
+            {
+                Application.logMessageReceived -= log;
+            }
+        }
+
         public void Dispose()
         {
             UnityPurchasing.ApprovePurchasesForTests(false);
             server?.Stop();
+        }
+
+        private const string Store = "https://play.google.com/store/apps/details?id=com.example.cardgame";
+
+        // A micro game at the table, played as the server's script deals it and won; then no replay with the partner
+        // and no new game, which takes the player back to the menu. The end's slides take game time only.
+        private void WinAGameAndDeclineTheNext()
+        {
+            Assert.True(Step(() => !MenuManager.inGame));
+            if (!Game.Shown("microGameButton"))
+            {
+                Assert.True(Commands.Click("toCashGamesButton"));
+                Assert.True(Step(() => Game.Shown("microGameButton")));
+                Step(() => false, 1.5f);
+            }
+            Assert.True(Commands.Click("microGameButton"));
+            Assert.True(Step(() => Game.Shown("talkMenuGameobject"), 20f));
+            Assert.True(Commands.Click("talk2"));
+            Assert.True(Step(() => Game.Shown("talkMenuGameobject") && Find<Button>("contraButton").interactable, 10f));
+            Assert.True(Commands.Click("contraButton"));
+            foreach (string card in new[] { "7C", "KH", "JD", "QD", "10S", "KS", "KD", "QH" })
+            {
+                Assert.True(Step(() => Playable(card), 10f), card + " never became playable");
+                Assert.True(Commands.Click(card));
+            }
+            Assert.True(Step(() => Game.Shown("GameEnd"), 10f));
+            Assert.True(Game.StepUntil(() => Find<Canvas>("replayCanvas").enabled));
+            Assert.True(Commands.Click("partnerNoButton"));
+            Assert.True(Game.StepUntil(() => Find<Canvas>("newGameCanvas").enabled, 1f));
+            Assert.True(Commands.Click("newGameNoButton"));
+        }
+
+        private static bool Playable(string card)
+        {
+            Card face = Find<Card>(card);
+            return face != null && (bool)typeof(Card).GetField("interactable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(face);
         }
 
         // Starts the server stand-in (on a copy of its data, which change may alter), the game, and signs in as a guest.
