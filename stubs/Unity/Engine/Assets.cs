@@ -7,27 +7,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp
-    }
-
     public class Texture : Object
     {
         protected int textureWidth = 4;
@@ -44,9 +23,6 @@ namespace UnityEngine
             get { return textureHeight; }
             set { textureHeight = value; }
         }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -62,21 +38,6 @@ namespace UnityEngine
         {
             textureWidth = width;
             textureHeight = height;
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
-        {
-            format = textureFormat;
-        }
-
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
         }
 
         // Reads the size of a PNG or JPEG image; false (and no change) for other bytes.
@@ -242,31 +203,16 @@ namespace UnityEngine
     {
         internal Sprite()
         {
-            texture = new Texture2D(4, 4);
-            rect = new Rect(0f, 0f, 4f, 4f);
-            pivot = new Vector2(2f, 2f);
-            pixelsPerUnit = 100f;
         }
-
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Rect textureRect => rect;
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             return Create(texture, rect, pivot, 100f);
         }
 
-        // pivot is given relative to the rect (0..1); Sprite.pivot answers in pixels, as in Unity.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
             Sprite sprite = new Sprite();
-            sprite.texture = texture;
-            sprite.rect = rect;
-            sprite.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            sprite.pixelsPerUnit = pixelsPerUnit;
             sprite.name = texture != null ? texture.name : "";
             return sprite;
         }
@@ -285,14 +231,7 @@ namespace UnityEngine
             content = Encoding.UTF8.GetBytes(text ?? "");
         }
 
-        // Stand-in only: a data asset with binary content (the scene registration gives data assets their content).
-        public TextAsset(byte[] bytes)
-        {
-            content = bytes ?? new byte[0];
-        }
-
         public string text => Encoding.UTF8.GetString(content);
-        public byte[] bytes => content;
 
         public override string ToString()
         {
@@ -305,13 +244,6 @@ namespace UnityEngine
         public Font()
         {
         }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public int fontSize => 14;
     }
 
     public sealed class AudioClip : Object
@@ -319,25 +251,5 @@ namespace UnityEngine
         internal AudioClip()
         {
         }
-
-        public float length { get; internal set; }
-        public int samples { get; internal set; }
-        public int channels { get; internal set; } = 2;
-        public int frequency { get; internal set; } = 44100;
-    }
-
-    public class Material : Object
-    {
-        public Material()
-        {
-        }
-
-        public Material(Material source)
-        {
-            color = source.color;
-            name = source.name;
-        }
-
-        public Color color { get; set; } = Color.white;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutines, yield instructions and Invoke: the engine loop steps every running coroutine once a frame
-// (after Update) and resumes those waiting on WaitForEndOfFrame at the end of the frame.
+// (after Update).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,43 +18,6 @@ namespace UnityEngine
         {
             this.seconds = seconds;
         }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private float waitUntil = -1f;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (waitUntil < 0f)
-                {
-                    waitUntil = Time.realtimeSinceStartup + waitTime;
-                }
-                bool waiting = Time.realtimeSinceStartup < waitUntil;
-                if (!waiting)
-                {
-                    waitUntil = -1f;
-                }
-                return waiting;
-            }
-        }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
     }
 
     public abstract class CustomYieldInstruction : IEnumerator
@@ -76,42 +39,10 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool done;
         internal float currentProgress;
-
-        public event Action<AsyncOperation> completed;
 
         public virtual bool isDone
         {
@@ -123,19 +54,10 @@ namespace UnityEngine
             get { return currentProgress; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
         internal void Finish()
         {
             done = true;
             currentProgress = 1f;
-            Action<AsyncOperation> handler = completed;
-            if (handler != null)
-            {
-                EngineLoop.Guard(() => handler(this));
-            }
         }
     }
 
@@ -186,17 +108,6 @@ namespace UnityEngine
             }
         }
 
-        public static void StopByName(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine c in running.ToArray())
-            {
-                if (ReferenceEquals(c.owner, owner) && IteratorName(c.routine) == methodName)
-                {
-                    Stop(c);
-                }
-            }
-        }
-
         public static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine c in running.ToArray())
@@ -206,14 +117,6 @@ namespace UnityEngine
                     Stop(c);
                 }
             }
-        }
-
-        // The compiler names an iterator's class "<MethodName>d__N".
-        private static string IteratorName(IEnumerator routine)
-        {
-            string typeName = routine.GetType().Name;
-            int end = typeName.IndexOf('>');
-            return typeName.StartsWith("<") && end > 0 ? typeName.Substring(1, end - 1) : typeName;
         }
 
         // Runs the coroutine until its next yield that waits.
@@ -277,17 +180,9 @@ namespace UnityEngine
             }
         }
 
-        private static bool Ready(Coroutine c, bool endOfFrame)
+        private static bool Ready(Coroutine c)
         {
             object w = c.waitingOn;
-            if (w is WaitForEndOfFrame)
-            {
-                return endOfFrame;
-            }
-            if (endOfFrame)
-            {
-                return false;
-            }
             if (w is Coroutine other)
             {
                 return other.finished;
@@ -309,7 +204,7 @@ namespace UnityEngine
             }
         }
 
-        public static void Step(bool endOfFrame)
+        public static void Step()
         {
             foreach (Coroutine c in running.ToArray())
             {
@@ -320,7 +215,7 @@ namespace UnityEngine
                 bool ready;
                 try
                 {
-                    ready = Ready(c, endOfFrame);
+                    ready = Ready(c);
                 }
                 catch (Exception e)
                 {
@@ -352,29 +247,23 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string methodName;
             public float due;
-            public float repeatRate;
         }
 
         private static readonly List<Entry> entries = new List<Entry>();
 
-        public static void Add(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        public static void Add(MonoBehaviour owner, string methodName, float time)
         {
             if (Messages.Find(owner.GetType(), methodName, 0) == null)
             {
                 Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            entries.Add(new Entry { owner = owner, methodName = methodName, due = Time.time + time, repeatRate = repeatRate });
+            entries.Add(new Entry { owner = owner, methodName = methodName, due = Time.time + time });
         }
 
         public static void Cancel(MonoBehaviour owner, string methodName)
         {
             entries.RemoveAll(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
-        }
-
-        public static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return entries.Exists(e => ReferenceEquals(e.owner, owner) && (methodName == null || e.methodName == methodName));
         }
 
         public static void Step()
@@ -390,15 +279,8 @@ namespace UnityEngine
                     entries.Remove(e);
                     continue;
                 }
-                if (e.repeatRate > 0f)
-                {
-                    e.due += e.repeatRate;
-                }
-                else
-                {
-                    entries.Remove(e);
-                }
-                EngineLoop.Guard(() => Messages.Call(e.owner, e.methodName, null));
+                entries.Remove(e);
+                EngineLoop.Guard(() => Messages.Call(e.owner, e.methodName));
             }
         }
 

@@ -24,14 +24,10 @@ namespace UnityEngine
         private static readonly List<GameObject> objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        private static readonly List<string> sceneOrder = new List<string>();
         private static readonly List<PendingLoad> pendingLoads = new List<PendingLoad>();
         private static readonly List<PendingDestroy> pendingDestroys = new List<PendingDestroy>();
         private static readonly List<MonoBehaviour> held = new List<MonoBehaviour>();
-        private static readonly List<string> loadedScenes = new List<string>();
         private static int holding;
-        private static string buildingScene;
-        private static string activeScene = "";
         private static float fixedAccumulator;
 
         // Plugins (tweens, timing, dispatcher) do their per-frame work here, after coroutines and before LateUpdate.
@@ -51,10 +47,6 @@ namespace UnityEngine
 
         public static void RegisterScene(string name, Action build)
         {
-            if (!scenes.ContainsKey(name))
-            {
-                sceneOrder.Add(name);
-            }
             scenes[name] = build;
         }
 
@@ -93,7 +85,7 @@ namespace UnityEngine
 
             SendToRunning("Update");
             Invokes.Step();
-            Coroutines.Step(false);
+            Coroutines.Step();
 
             Action frameUpdate = FrameUpdate;
             if (frameUpdate != null)
@@ -105,7 +97,6 @@ namespace UnityEngine
             }
 
             SendToRunning("LateUpdate");
-            Coroutines.Step(true);
             RunPendingDestroys();
         }
 
@@ -125,11 +116,7 @@ namespace UnityEngine
             behaviours.Clear();
             held.Clear();
             holding = 0;
-            buildingScene = null;
-            activeScene = "";
-            loadedScenes.Clear();
             scenes.Clear();
-            sceneOrder.Clear();
             pendingLoads.Clear();
             pendingDestroys.Clear();
             Coroutines.Clear();
@@ -162,31 +149,6 @@ namespace UnityEngine
         }
 
         // Engine internals
-
-        internal static string CurrentSceneForNewObjects
-        {
-            get { return buildingScene ?? activeScene; }
-        }
-
-        internal static string ActiveSceneName
-        {
-            get { return activeScene; }
-        }
-
-        internal static int SceneIndex(string name)
-        {
-            return sceneOrder.IndexOf(name);
-        }
-
-        internal static bool IsSceneLoaded(string name)
-        {
-            return loadedScenes.Contains(name);
-        }
-
-        internal static int LoadedSceneCount
-        {
-            get { return loadedScenes.Count; }
-        }
 
         internal static void Register(GameObject go)
         {
@@ -485,10 +447,6 @@ namespace UnityEngine
         {
             foreach (PendingLoad load in pendingLoads.ToArray())
             {
-                if (!load.operation.allowSceneActivation)
-                {
-                    continue;
-                }
                 pendingLoads.Remove(load);
                 LoadSceneNow(load.name, load.additive);
                 load.operation.Finish();
@@ -513,18 +471,7 @@ namespace UnityEngine
                     }
                 }
                 pendingDestroys.RemoveAll(p => p.target.isDestroyed);
-                loadedScenes.Clear();
-                activeScene = name;
-                Time.LevelLoaded();
             }
-            else if (loadedScenes.Count == 0)
-            {
-                activeScene = name;
-            }
-            loadedScenes.Remove(name);
-            loadedScenes.Add(name);
-            string previous = buildingScene;
-            buildingScene = name;
             Hold(() =>
             {
                 try
@@ -534,10 +481,6 @@ namespace UnityEngine
                 catch (Exception e)
                 {
                     Debug.LogException(Messages.Unwrap(e));
-                }
-                finally
-                {
-                    buildingScene = previous;
                 }
             });
         }

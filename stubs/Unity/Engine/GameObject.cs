@@ -10,7 +10,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool activeSelfFlag = true;
         [NonSerialized] internal bool dontDestroyOnLoad;
-        [NonSerialized] internal string sceneName;
         [NonSerialized] private RectTransform rectTransform;
 
         public GameObject() : this("New Game Object")
@@ -20,34 +19,16 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            sceneName = EngineLoop.CurrentSceneForNewObjects;
             rectTransform = new RectTransform();
             rectTransform.AttachTo(this);
             components.Add(rectTransform);
             EngineLoop.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
-        }
-
         public Transform transform
         {
             get { return rectTransform; }
         }
-
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
 
         public bool activeSelf
         {
@@ -67,8 +48,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             if (activeSelfFlag == value || isDestroyed)
@@ -81,11 +60,6 @@ namespace UnityEngine
             {
                 EngineLoop.RefreshHierarchy(this);
             }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
         }
 
         // Components
@@ -117,42 +91,11 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (c.GetType().Name == type)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
-
         public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
             CollectComponents(typeof(T), found, false, true);
             return found.ToArray();
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> found = new List<Component>();
-            CollectComponents(type, found, false, true);
-            return found.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            CollectComponents(typeof(T), results, false, true);
         }
 
         public T GetComponentInChildren<T>()
@@ -163,11 +106,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
         }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
@@ -200,13 +138,6 @@ namespace UnityEngine
         {
             List<T> found = new List<T>();
             CollectComponents(typeof(T), found, true, includeInactive);
-            return found.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            List<Component> found = new List<Component>();
-            CollectComponents(type, found, true, includeInactive);
             return found.ToArray();
         }
 
@@ -269,102 +200,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour mb && !c.isDestroyed)
-                {
-                    received |= Messages.SendByName(mb, methodName, value);
-                }
-            }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in rectTransform.children.ToArray())
-            {
-                child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        // Find
-
-        public static GameObject Find(string name)
-        {
-            if (name.Contains("/"))
-            {
-                string path = name.TrimStart('/');
-                int slash = path.IndexOf('/');
-                string rootName = slash < 0 ? path : path.Substring(0, slash);
-                foreach (GameObject go in EngineLoop.LiveObjects())
-                {
-                    if (go.transform.parent == null && go.name == rootName)
-                    {
-                        Transform t = slash < 0 ? go.transform : go.transform.Find(path.Substring(slash + 1));
-                        if (t != null && t.gameObject.activeInHierarchy)
-                        {
-                            return t.gameObject;
-                        }
-                    }
-                }
-                return null;
-            }
-            foreach (GameObject go in EngineLoop.LiveObjects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.LiveObjects())
-            {
-                if (go.tag == tag && go.activeInHierarchy)
-                {
-                    found.Add(go);
-                }
-            }
-            return found.ToArray();
-        }
-    }
-
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's script messages: finds a method by name on a script's type or its base types, public or not,
-// and calls it (lifecycle messages, Invoke, SendMessage, StartCoroutine by name).
+// and calls it (lifecycle messages and Invoke).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,51 +86,15 @@ namespace UnityEngine
             }
         }
 
-        public static void Send(MonoBehaviour mb, string name, bool value)
+        // Invoke by name: throws what the method throws.
+        public static object Call(MonoBehaviour mb, string name)
         {
-            MethodInfo method = Find(mb.GetType(), name, 1);
-            if (method == null)
-            {
-                return;
-            }
-            try
-            {
-                Invoke(method, mb, new object[] { value });
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e, mb);
-            }
-        }
-
-        // Invoke and StartCoroutine by name: throws what the method throws.
-        public static object Call(MonoBehaviour mb, string name, object value)
-        {
-            MethodInfo method = value != null ? Find(mb.GetType(), name, 1) ?? Find(mb.GetType(), name, 0) : Find(mb.GetType(), name, 0) ?? Find(mb.GetType(), name, 1);
+            MethodInfo method = Find(mb.GetType(), name, 0);
             if (method == null)
             {
                 throw new MissingMethodException(mb.GetType().Name, name);
             }
-            object[] args = method.GetParameters().Length == 1 ? new object[] { value } : null;
-            return Invoke(method, mb, args);
-        }
-
-        // SendMessage: true when the script has the method.
-        public static bool SendByName(MonoBehaviour mb, string name, object value)
-        {
-            if (Find(mb.GetType(), name, 0) == null && Find(mb.GetType(), name, 1) == null)
-            {
-                return false;
-            }
-            try
-            {
-                Call(mb, name, value);
-            }
-            catch (Exception e)
-            {
-                Debug.LogException(e, mb);
-            }
-            return true;
+            return Invoke(method, mb, null);
         }
     }
 }

@@ -7,13 +7,6 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public class PlayerPrefsException : Exception
-    {
-        public PlayerPrefsException(string error) : base(error)
-        {
-        }
-    }
-
     public static class PlayerPrefs
     {
         private sealed class Store
@@ -98,14 +91,9 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(key, value, s => s.ints);
-        public static void SetFloat(string key, float value) => Set(key, value, s => s.floats);
         public static void SetString(string key, string value) => Set(key, value ?? "", s => s.strings);
         public static int GetInt(string key) => Get(key, 0, s => s.ints);
-        public static int GetInt(string key, int defaultValue) => Get(key, defaultValue, s => s.ints);
-        public static float GetFloat(string key) => Get(key, 0f, s => s.floats);
-        public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue, s => s.floats);
         public static string GetString(string key) => Get(key, "", s => s.strings);
-        public static string GetString(string key, string defaultValue) => Get(key, defaultValue, s => s.strings);
 
         public static bool HasKey(string key)
         {
@@ -113,27 +101,6 @@ namespace UnityEngine
             {
                 Store s = Data;
                 return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
-            }
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (gate)
-            {
-                Store s = Data;
-                s.ints.Remove(key);
-                s.floats.Remove(key);
-                s.strings.Remove(key);
-                Save();
-            }
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate)
-            {
-                store = new Store();
-                Save();
             }
         }
     }

@@ -37,12 +37,10 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                Type required = require.m_Type0;
+                if (required != null && go.GetComponent(required) == null)
                 {
-                    if (required != null && go.GetComponent(required) == null)
-                    {
-                        AddComponent(go, required, path);
-                    }
+                    AddComponent(go, required, path);
                 }
             }
             Component component = (Component)Activator.CreateInstance(type, true);
@@ -154,7 +152,7 @@ namespace UnityEngine
 
         // Instantiate
 
-        public static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        public static Object Clone(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -183,12 +181,7 @@ namespace UnityEngine
                 }
                 if (parent != null)
                 {
-                    copy.transform.SetParent(parent, worldPositionStays);
-                }
-                if (position.HasValue)
-                {
-                    copy.transform.position = position.Value;
-                    copy.transform.rotation = rotation ?? Quaternion.identity;
+                    copy.transform.SetParent(parent, false);
                 }
             });
             return (Object)map[original];
@@ -198,8 +191,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(source.name);
             copy.activeSelfFlag = source.activeSelfFlag;
-            copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.transform.CopyLayout(source.transform);
             map[source] = copy;
             map[source.transform] = copy.transform;

@@ -6,12 +6,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform parentTransform;
@@ -120,11 +114,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
         public bool IsChildOf(Transform p)
         {
             for (Transform t = this; t != null; t = t.parentTransform)
@@ -161,14 +150,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray())
-            {
-                child.SetParent(null, true);
-            }
         }
 
         public IEnumerator GetEnumerator()
@@ -237,30 +218,10 @@ namespace UnityEngine
             get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
         }
 
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 v = localRotation * Vector3.Scale(localScale, point) + localPosition;
             return parentTransform == null ? v : parentTransform.TransformPoint(v);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -268,59 +229,6 @@ namespace UnityEngine
             Vector3 v = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
             v = Quaternion.Inverse(localRotation) * (v - localPosition);
             return new Vector3(Divide(v.x, localScale.x), Divide(v.y, localScale.y), Divide(v.z, localScale.z));
-        }
-
-        public Vector3 InverseTransformPoint(float x, float y, float z)
-        {
-            return InverseTransformPoint(new Vector3(x, y, z));
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 direction)
-        {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z), Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            Rotate(eulers, Space.Self);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                localRotation = localRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z), Space.Self);
         }
 
         internal virtual void CopyLayout(Transform source)
@@ -338,20 +246,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
-
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
-        }
-
         [NonSerialized] private Vector2 storedAnchorMin = new Vector2(0.5f, 0.5f);
         [NonSerialized] private Vector2 storedAnchorMax = new Vector2(0.5f, 0.5f);
         [NonSerialized] private Vector2 storedAnchoredPosition;
@@ -397,85 +291,12 @@ namespace UnityEngine
             set { storedSizeDelta = value; }
         }
 
-        public Vector2 pivot
-        {
-            get { return storedPivot; }
-            set { storedPivot = value; }
-        }
-
-        public Vector2 offsetMin
-        {
-            get { return storedAnchoredPosition - Vector2.Scale(storedSizeDelta, storedPivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                storedSizeDelta -= offset;
-                storedAnchoredPosition += Vector2.Scale(offset, Vector2.one - storedPivot);
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get { return storedAnchoredPosition + Vector2.Scale(storedSizeDelta, Vector2.one - storedPivot); }
-            set
-            {
-                Vector2 offset = value - offsetMax;
-                storedSizeDelta += offset;
-                storedAnchoredPosition += Vector2.Scale(offset, storedPivot);
-            }
-        }
-
         public Rect rect
         {
             get
             {
                 Vector2 size = Vector2.Scale(ParentRect().size, storedAnchorMax - storedAnchorMin) + storedSizeDelta;
                 return new Rect(-storedPivot.x * size.x, -storedPivot.y * size.y, size.x, size.y);
-            }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 delta = storedSizeDelta;
-            delta[i] = size - ParentRect().size[i] * (storedAnchorMax[i] - storedAnchorMin[i]);
-            storedSizeDelta = delta;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool fromMax = edge == Edge.Top || edge == Edge.Right;
-            float anchor = fromMax ? 1f : 0f;
-            Vector2 min = storedAnchorMin;
-            Vector2 max = storedAnchorMax;
-            min[axis] = anchor;
-            max[axis] = anchor;
-            storedAnchorMin = min;
-            storedAnchorMax = max;
-            Vector2 delta = storedSizeDelta;
-            delta[axis] = size;
-            storedSizeDelta = delta;
-            Vector2 pos = storedAnchoredPosition;
-            pos[axis] = fromMax ? -inset - size * (1f - storedPivot[axis]) : inset + size * storedPivot[axis];
-            storedAnchoredPosition = pos;
-        }
-
-        public void GetLocalCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f);
-            fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-            fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f);
-            fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            GetLocalCorners(fourCornersArray);
-            for (int i = 0; i < 4; i++)
-            {
-                fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
             }
         }
 

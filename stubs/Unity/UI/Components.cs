@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         private float m_Alpha = 1f;
         private bool m_Interactable = true;
-        private bool m_BlocksRaycasts = true;
 
         public float alpha
         {
@@ -39,12 +38,6 @@ namespace UnityEngine
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public bool blocksRaycasts
-        {
-            get { return m_BlocksRaycasts; }
-            set { m_BlocksRaycasts = value; }
         }
     }
 
@@ -143,7 +136,6 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         private readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-        [NonSerialized] private string playing;
 
         public AnimationState this[string name]
         {
@@ -159,26 +151,18 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get { return playing != null; }
-        }
-
         public bool Play()
         {
-            playing = string.Empty;
             return true;
         }
 
         public bool Play(string animation)
         {
-            playing = animation;
             return true;
         }
 
         public void Stop()
         {
-            playing = null;
         }
     }
 
@@ -188,10 +172,6 @@ namespace UnityEngine
         public float value;
         public float inTangent;
         public float outTangent;
-
-        public Keyframe(float time, float value) : this(time, value, 0f, 0f)
-        {
-        }
 
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
@@ -270,21 +250,14 @@ namespace UnityEngine
         }
 
         private float m_SimulationSpeed = 1f;
-        [NonSerialized] private bool m_Playing;
 
         public MainModule main
         {
             get { return new MainModule(this); }
         }
 
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public void Play()
         {
-            m_Playing = true;
         }
     }
 

@@ -63,10 +63,7 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
-        public GameObject pointerPress;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -105,11 +102,6 @@ namespace UnityEngine.EventSystems
     public interface IBeginDragHandler : IEventSystemHandler
     {
         void OnBeginDrag(PointerEventData eventData);
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-        void OnDrag(PointerEventData eventData);
     }
 
     public interface IEndDragHandler : IEventSystemHandler

@@ -164,30 +164,8 @@ namespace UnityEngine.UI
         {
         }
 
-        private float m_MinValue;
-        private float m_MaxValue = 1f;
         private float m_Value;
         public SliderEvent onValueChanged = new SliderEvent();
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
-
-        public float maxValue
-        {
-            get { return m_MaxValue; }
-            set
-            {
-                m_MaxValue = value;
-                Set(m_Value);
-            }
-        }
 
         public float value
         {
@@ -197,7 +175,7 @@ namespace UnityEngine.UI
 
         private void Set(float input)
         {
-            float clamped = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float clamped = Mathf.Clamp01(input);
             if (m_Value == clamped)
             {
                 return;
@@ -220,7 +198,6 @@ namespace UnityEngine.UI
         }
 
         private string m_Text = string.Empty;
-        private int m_CharacterLimit;
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public SubmitEvent onEndEdit = new SubmitEvent();
 
@@ -230,27 +207,12 @@ namespace UnityEngine.UI
             set
             {
                 string input = value ?? string.Empty;
-                if (m_CharacterLimit > 0 && input.Length > m_CharacterLimit)
-                {
-                    input = input.Substring(0, m_CharacterLimit);
-                }
                 if (m_Text == input)
                 {
                     return;
                 }
                 m_Text = input;
                 onValueChanged.Invoke(m_Text);
-            }
-        }
-
-        // 0 means no limit.
-        public int characterLimit
-        {
-            get { return m_CharacterLimit; }
-            set
-            {
-                m_CharacterLimit = Math.Max(0, value);
-                text = m_Text;
             }
         }
     }
@@ -319,13 +281,6 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        public void ClearOptions()
-        {
-            m_Options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
-
         public void RefreshShownValue()
         {
             if (captionText != null)
@@ -357,12 +312,6 @@ namespace UnityEngine.UI
         {
             get { return m_Velocity; }
             set { m_Velocity = value; }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { SetNormalizedPosition(new Vector2(value, m_NormalizedPosition.y)); }
         }
 
         public float verticalNormalizedPosition

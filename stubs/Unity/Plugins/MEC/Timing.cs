@@ -9,12 +9,6 @@ namespace MEC
 {
     public struct CoroutineHandle
     {
-        readonly int key;
-
-        internal CoroutineHandle(int key)
-        {
-            this.key = key;
-        }
     }
 
     public class Timing
@@ -26,7 +20,6 @@ namespace MEC
         }
 
         static readonly List<Process> processes = new List<Process>();
-        static int nextKey = 1;
         static float localTime;
 
         static Timing()
@@ -47,7 +40,7 @@ namespace MEC
             {
                 processes.Add(process);
             }
-            return new CoroutineHandle(nextKey++);
+            return new CoroutineHandle();
         }
 
         public static CoroutineHandle CallDelayed(float delay, Action action)

@@ -19,12 +19,10 @@ namespace UnityEngine.Networking
         public byte[] data { get; private set; }
         public string error { get; private set; }
         public bool isNetworkError { get; private set; }
-        public Dictionary<string, string> responseHeaders { get; private set; }
 
         public HttpCall(string method, string url, byte[] body, string contentType, Dictionary<string, string> headers)
         {
             data = new byte[0];
-            responseHeaders = new Dictionary<string, string>();
             string target = GameApiHost.Redirect(url);
             Task.Run(() => Run(method, target, body, contentType, headers));
         }
@@ -61,16 +59,6 @@ namespace UnityEngine.Networking
                 {
                     data = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                     responseCode = (int)response.StatusCode;
-                    var received = new Dictionary<string, string>();
-                    foreach (var header in response.Headers)
-                    {
-                        received[header.Key] = string.Join(", ", header.Value);
-                    }
-                    foreach (var header in response.Content.Headers)
-                    {
-                        received[header.Key] = string.Join(", ", header.Value);
-                    }
-                    responseHeaders = received;
                     if (!response.IsSuccessStatusCode)
                     {
                         error = responseCode + " " + response.ReasonPhrase;

@@ -21,23 +21,14 @@ namespace UnityEngine
             call = new HttpCall("POST", url, form.data, WWWForm.ContentType, null);
         }
 
-        public WWW(string url, byte[] postData)
-        {
-            call = new HttpCall(postData == null ? "GET" : "POST", url, postData, "application/x-www-form-urlencoded", null);
-        }
-
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             call = new HttpCall(postData == null ? "GET" : "POST", url, postData, "application/x-www-form-urlencoded", headers);
         }
 
-        public bool isDone { get { return call.isDone; } }
-
         public override bool keepWaiting { get { return !call.isDone; } }
 
         public string error { get { return call.isDone ? call.error : null; } }
-
-        public byte[] bytes { get { return call.isDone ? call.data : new byte[0]; } }
 
         public string text { get { return call.isDone ? Encoding.UTF8.GetString(call.data) : string.Empty; } }
 

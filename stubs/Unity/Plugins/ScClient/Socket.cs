@@ -49,7 +49,6 @@ namespace ScClient
     public class Socket : Emitter
     {
         public WebSocket _socket;
-        public string id;
 
         private BasicListener listener;
         private ReconnectStrategy strategy;
@@ -232,8 +231,6 @@ namespace ScClient
             bool authenticated = false;
             if (data != null)
             {
-                data.TryGetValue("id", out object socketId);
-                id = socketId as string;
                 authenticated = data.TryGetValue("isAuthenticated", out object status) && status is bool value && value;
             }
             strategy?.Reset();

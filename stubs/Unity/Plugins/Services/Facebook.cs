@@ -16,7 +16,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         bool Cancelled { get; }
-        string RawResult { get; }
     }
 
     public interface ILoginResult : IResult
@@ -26,38 +25,30 @@ namespace Facebook.Unity
 
     public interface IShareResult : IResult
     {
-        string PostId { get; }
     }
 
     public interface IAppRequestResult : IResult
     {
-        string RequestID { get; }
     }
 
     public class AccessToken
     {
-        public const string TestUserId = "100000000000001";
         public const string TestTokenString = "local-test-facebook-token";
 
-        internal AccessToken(string tokenString, string userId)
+        internal AccessToken(string tokenString)
         {
             TokenString = tokenString;
-            UserId = userId;
         }
 
         public static AccessToken CurrentAccessToken { get; internal set; }
         public string TokenString { get; private set; }
-        public string UserId { get; private set; }
     }
 
     internal class Result : ILoginResult, IShareResult, IAppRequestResult
     {
         public string Error { get; set; }
         public bool Cancelled { get; set; }
-        public string RawResult { get; set; }
         public AccessToken AccessToken { get; set; }
-        public string PostId { get; set; }
-        public string RequestID { get; set; }
     }
 
     public static class FB
@@ -92,32 +83,26 @@ namespace Facebook.Unity
         {
             NextFrame.Run(() =>
             {
-                var token = new AccessToken(AccessToken.TestTokenString, AccessToken.TestUserId);
+                var token = new AccessToken(AccessToken.TestTokenString);
                 AccessToken.CurrentAccessToken = token;
                 callback?.Invoke(new Result
                 {
-                    AccessToken = token,
-                    RawResult = "{\"user_id\":\"" + token.UserId + "\",\"access_token\":\"" + token.TokenString + "\"}"
+                    AccessToken = token
                 });
             });
-        }
-
-        public static void LogOut()
-        {
-            AccessToken.CurrentAccessToken = null;
         }
 
         public static void ShareLink(Uri contentURL, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
             FacebookDelegate<IShareResult> callback = null)
         {
-            NextFrame.Run(() => callback?.Invoke(new Result { PostId = "local-test-post", RawResult = "{\"postId\":\"local-test-post\"}" }));
+            NextFrame.Run(() => callback?.Invoke(new Result()));
         }
 
         public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
             IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "",
             FacebookDelegate<IAppRequestResult> callback = null)
         {
-            NextFrame.Run(() => callback?.Invoke(new Result { RequestID = "local-test-request", RawResult = "{\"request\":\"local-test-request\"}" }));
+            NextFrame.Run(() => callback?.Invoke(new Result()));
         }
     }
 }

@@ -7,7 +7,6 @@ namespace Odnoklassniki
 {
     public static class OK
     {
-        public const string TestUserId = "500000000001";
         public const string TestAccessToken = "local-test-ok-token";
 
         static OK()
@@ -16,7 +15,6 @@ namespace Odnoklassniki
             {
                 IsInitialized = false;
                 AccessToken = null;
-                UserId = null;
             };
         }
 
@@ -25,8 +23,6 @@ namespace Odnoklassniki
         public static bool IsLoggedIn { get { return AccessToken != null; } }
 
         public static string AccessToken { get; private set; }
-
-        public static string UserId { get; private set; }
 
         public static void Init(Action<bool> onInit)
         {
@@ -42,7 +38,6 @@ namespace Odnoklassniki
             NextFrame.Run(() =>
             {
                 AccessToken = TestAccessToken;
-                UserId = TestUserId;
                 onAuth?.Invoke(true);
             });
         }

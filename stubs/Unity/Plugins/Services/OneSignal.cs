@@ -5,8 +5,6 @@ public static class OneSignal
 
     public enum OSInFocusDisplayOption
     {
-        None,
-        InAppAlert,
         Notification
     }
 

@@ -3,7 +3,6 @@
 // comes back unpaid (PaymentDeclined) unless a test has called ApprovePurchasesForTests(true).
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Text.Json;
@@ -12,34 +11,23 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
         ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
+        NoProductsAvailable
     }
 
     public interface IStoreListener
@@ -62,28 +50,24 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        internal ProductDefinition(string id, ProductType type)
+        internal ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
 
         public string id { get; private set; }
-        public ProductType type { get; private set; }
     }
 
     public class ProductMetadata
     {
-        internal ProductMetadata(decimal localizedPrice, string isoCurrencyCode, string localizedPriceString)
+        internal ProductMetadata(decimal localizedPrice, string isoCurrencyCode)
         {
             this.localizedPrice = localizedPrice;
             this.isoCurrencyCode = isoCurrencyCode;
-            this.localizedPriceString = localizedPriceString;
         }
 
         public decimal localizedPrice { get; private set; }
         public string isoCurrencyCode { get; private set; }
-        public string localizedPriceString { get; private set; }
     }
 
     public class Product
@@ -99,7 +83,6 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; private set; }
         public bool availableToPurchase { get; private set; }
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
     }
 
     public class ProductCollection
@@ -149,7 +132,7 @@ namespace UnityEngine.Purchasing
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
             definitions.RemoveAll(definition => definition.id == id);
-            definitions.Add(new ProductDefinition(id, type));
+            definitions.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -180,12 +163,11 @@ namespace UnityEngine.Purchasing
                 {
                     decimal price = entry.GetProperty("price").GetDecimal();
                     string currency = entry.GetProperty("currency").GetString();
-                    string priceText = price.ToString("0.00", CultureInfo.InvariantCulture) + " " + currency;
-                    products.Add(new Product(definition, new ProductMetadata(price, currency, priceText), true));
+                    products.Add(new Product(definition, new ProductMetadata(price, currency), true));
                 }
                 else
                 {
-                    products.Add(new Product(definition, new ProductMetadata(0m, string.Empty, string.Empty), false));
+                    products.Add(new Product(definition, new ProductMetadata(0m, string.Empty), false));
                 }
             }
 
@@ -254,7 +236,6 @@ namespace UnityEngine.Purchasing
                     else
                     {
                         string transaction = Guid.NewGuid().ToString("N");
-                        product.transactionID = transaction;
                         product.receipt = "{\"Store\":\"fake\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"\"}";
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
                     }
