@@ -72,7 +72,31 @@ namespace Player
             Set(end, "redChipsImages", Many<Image>(endRoot, "redChipsImages", 5));
             Set(end, "greenChipsImages", Many<Image>(endRoot, "greenChipsImages", 5));
             Set(end, "starsCurve", Curve());
-            Add<Localization_EndGame>(endRoot, "endGameTexts");
+            Localization_EndGame endTexts = Add<Localization_EndGame>(endRoot, "endGameTexts");
+
+            // The replay offer and the new game offer: each panel is one object with its canvas and group (the canvas off
+            // until the end's animation shows the panel), its text, timer and yes and no buttons; the share button shows
+            // in its fading group.
+            string[][] offers =
+            {
+                new[] { "replay", "partnerYesButton", "partnerNoButton", "replayTimerText1", "replayTimerImage1", "txt_replay_text", "txt_replay_yes", "txt_replay_no" },
+                new[] { "newGame", "newGameYesButton", "newGameNoButton", "replayTimerText2", "replayTimerImage2", "txt_newgame_text1", "txt_newgame_yes", "txt_newgame_no" }
+            };
+            foreach (string[] offer in offers)
+            {
+                Transform panel = Get<Canvas>(end, offer[0] + "Canvas").transform;
+                Set(end, offer[0] + "Rect", panel);
+                Set(end, offer[0] + "CanvasGroup", panel.gameObject.AddComponent<CanvasGroup>());
+                Transform yes = Move(end, offer[1], panel);
+                Transform no = Move(end, offer[2], panel);
+                Move(end, offer[3], panel);
+                Move(end, offer[4], panel);
+                Move(endTexts, offer[5], panel);
+                Move(endTexts, offer[6], yes);
+                Move(endTexts, offer[7], no);
+            }
+            Move(endTexts, "txt_newgame_text2", Get<RectTransform>(end, "newGameRect"));
+            Move(endTexts, "txt_share", Move(end, "shareButton", Get<CanvasGroup>(end, "shareCanvasGroup").transform));
             Hide(Get<FastGameEnd>(end, "fastGameEnd"));
 
             // The player's chips and level beside the table, for the player's own seat.

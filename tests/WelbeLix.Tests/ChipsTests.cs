@@ -310,8 +310,6 @@ namespace WelbeLix.Tests
             string data = Game.CopyServerData();
             change?.Invoke(data);
             server = Game.StartServer(data);
-            // A fresh start of the game: no game is on (an earlier test's game leaves this static set).
-            MenuManager.inGame = false;
             Game.StartInEnglish(Game.NewDataPath());
             Assert.True(Commands.Click("loginGuestButton"));
             Game.Wait(1);

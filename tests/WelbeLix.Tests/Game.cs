@@ -24,30 +24,34 @@ namespace WelbeLix.Tests
         {
             System.Environment.SetEnvironmentVariable("WELBELIX_DATA_PATH", dataPath);
             EndPreviousStart();
-            EngineLoop.Reset();
             Scenes.Register();
             EngineLoop.LoadScene("Splash");
         }
 
-        // The previous start ends as its process would: it quits (its socket closes, with no reconnecting), and the
-        // game's static handlers, objects and socket that a new process would not have are dropped.
+        // The game's static fields as a new process has them: read before the first start.
+        private static readonly (FieldInfo field, object value)[] FirstValues = typeof(MenuManager).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .Select(f => (f, f.GetValue(null)))
+            .ToArray();
+
+        static Game()
+        {
+        }
+
+        // The previous start ends as its process would: it quits (its socket closes, with no reconnecting) and the reset
+        // drops its objects, its queued work and any other socket it opened; then the game's static state is a new
+        // process's (no handlers, objects or sockets of the last start, nobody in a game), with empty collections anew.
         private static void EndPreviousStart()
         {
-            const BindingFlags statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            var socket = (ScClient.Socket)typeof(FrontEndManager).GetField("socket", statics).GetValue(null);
+            var socket = (ScClient.Socket)typeof(FrontEndManager).GetField("socket", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             socket?.setListerner(null);
             EngineLoop.Quit();
-            foreach (System.Type type in typeof(MenuManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            EngineLoop.Reset();
+            foreach ((FieldInfo field, object value) in FirstValues)
             {
-                foreach (FieldInfo field in type.GetFields(statics))
-                {
-                    System.Type kind = field.FieldType;
-                    if (!field.IsLiteral && !field.IsInitOnly && (typeof(System.Delegate).IsAssignableFrom(kind)
-                        || typeof(UnityEngine.Object).IsAssignableFrom(kind) || kind.Namespace == "ScClient"))
-                    {
-                        field.SetValue(null, null);
-                    }
-                }
+                field.SetValue(null, value is System.Collections.ICollection ? System.Activator.CreateInstance(value.GetType()) : value);
             }
         }
 

@@ -16,25 +16,19 @@ namespace WelbeLix.Tests
     {
         private static readonly BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        // A guest who has played before: the game signs in at once and shows the main menu.
-        private static GameServer SignIn()
+        private const int Facebook = 2, Guest = 3;
+
+        // A guest (or a Facebook player) who has played before: the game signs in at once and shows the main menu.
+        private static GameServer SignIn(int authType = Guest)
         {
             GameServer server = Game.StartServer();
             string data = Game.NewDataPath();
-            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"),
-                "{\"ints\":{\"firstRun\":0,\"authType\":3,\"everGuest\":1,\"guest\":1},\"floats\":{},\"strings\":{\"version\":\"1.0\",\"language\":\"English\"}}");
-            MenuManager.inGame = false; // a new start of the program: the static state of the last game is gone
+            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"ints\":{\"firstRun\":0,\"authType\":" + authType
+                + ",\"everGuest\":1,\"guest\":" + (authType == Guest ? 1 : 0) + "},\"floats\":{},\"strings\":{\"version\":\"1.0\",\"language\":\"English\"}}");
             Game.Start(data);
             Assert.True(RealTime(() => Game.Shown("toCashGamesButton") && Sent(server, "user_1001_server") > 0 && !Game.Shown("waitingGameobject")));
             Game.Wait(1f);
             return server;
-        }
-
-        // The game closes its socket as it does when the program ends, so that it does not reconnect to the next test's server.
-        private static void Stop(GameServer server)
-        {
-            FrontEndManager.instance?.DisconnectSocket();
-            server.Stop();
         }
 
         // Steps frames in real time, for the server's scripted waits.
@@ -78,9 +72,9 @@ namespace WelbeLix.Tests
             return face != null && (bool)typeof(Card).GetField("interactable", Any).GetValue(face);
         }
 
-        private static GameServer StartGame()
+        private static GameServer StartGame(int authType = Guest)
         {
-            GameServer server = SignIn();
+            GameServer server = SignIn(authType);
             Press("toCashGamesButton");
             Assert.True(RealTime(() => Game.Shown("microGameButton"), 5));
             Game.Wait(1.5f);
@@ -113,7 +107,7 @@ namespace WelbeLix.Tests
             }
             finally
             {
-                Stop(server);
+                server.Stop();
             }
         }
 
@@ -154,7 +148,7 @@ namespace WelbeLix.Tests
             }
             finally
             {
-                Stop(server);
+                server.Stop();
             }
         }
 
@@ -172,10 +166,21 @@ namespace WelbeLix.Tests
             }
         }
 
+        // Signed in with Facebook: the end shows the result, a new best score to share (the share dialog's post), then
+        // the replay with the partner.
         [Fact]
-        public void TheEndOfTheGameOffersAReplayWithThePartner()
+        public void TheEndOfTheGameOffersAShareAndAReplayWithThePartner()
         {
-            GameServer server = StartGame();
+            GameServer server = StartGame(Facebook);
+            var shared = new List<string>();
+            Application.LogCallback log = (text, stack, type) =>
+            {
+                if (text.StartsWith("Facebook share:"))
+                {
+                    shared.Add(text);
+                }
+            };
+            Application.logMessageReceived += log;
             try
             {
                 PlayTheHand(server);
@@ -184,14 +189,42 @@ namespace WelbeLix.Tests
                 Assert.Equal("1000", Won("redChipsTexts"));
                 Assert.Equal("120", Won("expTexts"));
                 Assert.Equal("148", Get<Text>(Commands.Find("GameEnd"), "bestEverScoreText").text);
-                Assert.True(RealTime(() => Get<Canvas>(Commands.Find("GameEnd"), "replayCanvas").enabled, 30));
+                CanvasGroup share = Get<CanvasGroup>(Commands.Find("GameEnd"), "shareCanvasGroup");
+                Assert.True(RealTime(() => share.alpha == 1f && share.interactable, 15));
+                Press("shareButton");
+                Assert.True(RealTime(() => shared.Count == 1, 2));
+                Assert.Contains("\"Bazar Blot\" My new best score: 148", shared[0]);
+                Assert.True(RealTime(() => Game.Shown("partnerYesButton"), 30));
                 Press("partnerYesButton");
                 Assert.True(RealTime(() => Sent(server, "\"event\":31") == 1 && Sent(server, "\"partnerId\":3003") == 1, 5));
                 Assert.True(RealTime(() => Text("topNameText") == "Aram" && Playable("KH") == false && Game.Shown("talkMenuGameobject")));
             }
             finally
             {
-                Stop(server);
+                Application.logMessageReceived -= log;
+                server.Stop();
+            }
+        }
+
+        // The partner leaves while the end shows: the new game offer takes the replay's place (the player leaves the
+        // table: FORCE_LEAVE), and a new game finds a room of the same type.
+        [Fact]
+        public void ThePartnerLeavingAtTheEndLeavesANewGame()
+        {
+            GameServer server = StartGame();
+            try
+            {
+                PlayTheHand(server);
+                Assert.True(RealTime(() => Game.Shown("GameEnd")));
+                server.Push("partnerLeave");
+                Assert.True(RealTime(() => Game.Shown("newGameYesButton") && Sent(server, "\"event\":24,\"partnerId\":3003") == 1, 30));
+                Assert.False(Game.Shown("partnerYesButton"));
+                Press("newGameYesButton");
+                Assert.True(RealTime(() => Sent(server, "\"roomType\":\"micro\"") == 2 && !Game.Shown("GameEnd") && Game.Shown("talkMenuGameobject")));
+            }
+            finally
+            {
+                server.Stop();
             }
         }
 
@@ -212,7 +245,27 @@ namespace WelbeLix.Tests
             }
             finally
             {
-                Stop(server);
+                server.Stop();
+            }
+        }
+
+        // Coming back to a game that goes on: WELCOME_USER_CB with the session's data puts the table back as it was
+        // (players, the hand, the trick on the table) and the player plays on.
+        [Fact]
+        public void WelcomeBackContinuesTheLastSession()
+        {
+            GameServer server = SignIn();
+            try
+            {
+                server.Push("lastSession");
+                Assert.True(RealTime(() => Text("topNameText") == "Aram" && Playable("7C"), 10));
+                Assert.False(Playable("KH"));
+                Press("7C");
+                Assert.True(RealTime(() => Sent(server, "\"card\":\"7C\"") == 1, 5));
+            }
+            finally
+            {
+                server.Stop();
             }
         }
 
@@ -242,7 +295,7 @@ namespace WelbeLix.Tests
             }
             finally
             {
-                Stop(server);
+                server.Stop();
             }
         }
 

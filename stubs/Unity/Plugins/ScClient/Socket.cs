@@ -61,6 +61,15 @@ namespace ScClient
         private readonly Dictionary<string, Listener> channelHandlers = new Dictionary<string, Listener>();
         private readonly List<Channel> channels = new List<Channel>();
 
+        // The sockets connected since the last reset: a reset (the game started anew) closes them as the program's
+        // end would, with no callbacks and no reconnecting.
+        private static readonly List<Socket> connected = new List<Socket>();
+
+        static Socket()
+        {
+            EngineLoop.Resetting += CloseAll;
+        }
+
         public Socket(string url)
         {
             _socket = new WebSocket(GameApiHost.Redirect(url));
@@ -88,7 +97,35 @@ namespace ScClient
         public void connect()
         {
             closedByUser = false;
+            lock (connected)
+            {
+                connected.Add(this);
+            }
             _socket.Open();
+        }
+
+        private static void CloseAll()
+        {
+            Socket[] all;
+            lock (connected)
+            {
+                all = connected.ToArray();
+                connected.Clear();
+            }
+            foreach (Socket socket in all)
+            {
+                socket.listener = null;
+                lock (socket.sync)
+                {
+                    socket.eventHandlers.Clear();
+                    socket.channelHandlers.Clear();
+                }
+                socket.closedByUser = true;
+                if (socket._socket.State == WebSocketState.Open || socket._socket.State == WebSocketState.Connecting)
+                {
+                    socket._socket.Close();
+                }
+            }
         }
 
         public void disconnect()

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): initialises and signs in, on the next frame, as a fixed
-// local test account; sharing and invitations succeed with no effect.
+// local test account; sharing shows the share dialog's post on the console and succeeds, invitations succeed with no effect.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -95,6 +95,7 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL, string contentTitle = "", string contentDescription = "", Uri photoURL = null,
             FacebookDelegate<IShareResult> callback = null)
         {
+            Debug.Log("Facebook share: " + contentURL + " \"" + contentTitle + "\" " + contentDescription);
             NextFrame.Run(() => callback?.Invoke(new Result()));
         }
 
