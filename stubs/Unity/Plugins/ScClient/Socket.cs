@@ -50,6 +50,8 @@ namespace ScClient
     {
         public WebSocket _socket;
 
+        private const int ConnectTimeout = 3000;
+        private readonly string url;
         private BasicListener listener;
         private ReconnectStrategy strategy;
         private string authToken;
@@ -72,11 +74,41 @@ namespace ScClient
 
         public Socket(string url)
         {
-            _socket = new WebSocket(GameApiHost.Redirect(url));
-            _socket.Opened += OnOpened;
-            _socket.Closed += OnClosed;
-            _socket.Error += OnError;
-            _socket.MessageReceived += OnMessageReceived;
+            this.url = GameApiHost.Redirect(url);
+            _socket = NewWebSocket();
+        }
+
+        private WebSocket NewWebSocket()
+        {
+            var socket = new WebSocket(url);
+            socket.Opened += OnOpened;
+            socket.Closed += OnClosed;
+            socket.Error += OnError;
+            socket.MessageReceived += OnMessageReceived;
+            return socket;
+        }
+
+        // Works around SuperSocket.ClientEngine 0.9.0 (under WebSocket4Net 0.15.1): its async TCP session ignores a
+        // connect that completes synchronously, as it can on Linux with a local server, and the WebSocket stays
+        // Connecting for ever. A socket still connecting after a short while is opened anew, with its handlers.
+        private void Open()
+        {
+            WebSocket socket = _socket;
+            socket.Open();
+            Task.Delay(ConnectTimeout).ContinueWith(t =>
+            {
+                if (closedByUser || _socket != socket || socket.State != WebSocketState.Connecting)
+                {
+                    return;
+                }
+                socket.Opened -= OnOpened;
+                socket.Closed -= OnClosed;
+                socket.Error -= OnError;
+                socket.MessageReceived -= OnMessageReceived;
+                _socket = NewWebSocket();
+                Call(() => socket.Close());
+                Call(Open);
+            });
         }
 
         public void setListerner(BasicListener listener)
@@ -101,7 +133,7 @@ namespace ScClient
             {
                 connected.Add(this);
             }
-            _socket.Open();
+            Open();
         }
 
         private static void CloseAll()
@@ -172,7 +204,7 @@ namespace ScClient
                     {
                         return;
                     }
-                    Call(() => _socket.Open());
+                    Call(Open);
                 });
             }
         }
