@@ -87,10 +87,18 @@ namespace WelbeLix.Tests
             Assert.True(Step(() => Red() == "18700", 10f));
         }
 
+        // An ended VIP (not VIP, its end date passed) is offered to renew, which leads to the shop's VIP tab; as a simple
+        // player the avatar opens the VIP info, whose pack goes to the store unpaid.
         [Fact]
-        public void VipPopupsLeadToTheShopAndTheVipNameAndLeaveRateReachTheServer()
+        public void AnEndedVipIsOfferedToRenewAndTheVipInfoLeadsToAnUnpaidPurchase()
         {
-            SignIn();
+            SignIn(data => Vip(data, false, DateTimeOffset.UtcNow.AddDays(-1)));
+            Assert.True(Step(() => Game.Shown("vipExpiredGameobject")));
+            Assert.Equal("Your VIP status has expired.", Label("txt_text", "vipExpiredGameobject"));
+            Assert.True(Commands.Click("vipExpiredRenewButton"));
+            Assert.True(Step(() => Game.Shown("vipPack0")));
+            Assert.False(Game.Shown("vipExpiredGameobject"));
+
             Assert.True(Commands.Click("vipInfoButton"));
             Assert.True(Game.Shown("vipInfoGameobject"));
             Assert.True(Commands.Click("vipInfoGetButton"));
@@ -98,21 +106,27 @@ namespace WelbeLix.Tests
             Assert.True(Commands.Click("vipBuyPack0"));
             Step(() => false, 1f);
             Assert.False(Requested("/api/buy_chips"));
-            Assert.True(Commands.Click("vipBuyCloseButton"));
+        }
 
-            PopUps.VIP_Required();
-            Assert.True(Commands.Click("vipRequiredGetButton"));
-            Assert.True(Step(() => Game.Shown("vipPack0")));
-            Assert.False(Game.Shown("vipRequiredGameobject"));
+        // A VIP: no renewal; the avatar's card shows the player's badges, and its edit button saves a VIP name or erases
+        // the leave rate on the server.
+        [Fact]
+        public void AVipNamesItselfAndErasesItsLeaveRateFromTheAvatar()
+        {
+            SignIn(data => Vip(data, true, DateTimeOffset.UtcNow.AddDays(10)));
+            Assert.False(Game.Shown("vipExpiredGameobject"));
+            Assert.True(Commands.Click("avatarButton"));
+            Assert.True(Step(() => Game.Shown("userInfoPanel")));
+            Assert.Contains("Winner 2", Label("badgesText", "userInfoPanel"));
 
-            PopUps.VIP_EditName();
+            Assert.True(Commands.Click("vipEditButton"));
             Assert.True(Commands.Type("vipNameInput", "Dav"));
             Assert.True(Commands.Click("vipNameSaveButton"));
             Assert.True(Step(() => Requested("/api/changeVipName")));
             Assert.Contains("Dav", server.Requests.Last(r => r.StartsWith("/api/changeVipName")));
-            Assert.Equal("Dav", Label("usernameText"));
+            Assert.Equal("Dav", Label("usernameText", "upperPanelRect"));
 
-            PopUps.VIP_EditName();
+            Assert.True(Commands.Click("vipEditButton"));
             Assert.True(Commands.Click("eraseLeaveRateButton"));
             Assert.True(Step(() => Requested("/api/eraseLeaveRate")));
         }
@@ -302,6 +316,15 @@ namespace WelbeLix.Tests
         {
             Card face = Find<Card>(card);
             return face != null && (bool)typeof(Card).GetField("interactable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(face);
+        }
+
+        // The sign-in's VIP data: whether the player is VIP and when it ends.
+        private static void Vip(string data, bool isVIP, DateTimeOffset end)
+        {
+            string auth = Path.Combine(data, "auth_native.json");
+            File.WriteAllText(auth, File.ReadAllText(auth)
+                .Replace("\"vip\": false", "\"vip\": " + (isVIP ? "true" : "false"))
+                .Replace("\"vipDt\": 0", "\"vipDt\": " + end.ToUnixTimeMilliseconds()));
         }
 
         // Starts the server stand-in (on a copy of its data, which change may alter), the game, and signs in as a guest.

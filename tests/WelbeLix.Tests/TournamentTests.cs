@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Player;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -15,7 +16,11 @@ namespace WelbeLix.Tests
         [Fact]
         public void TheListShowsTheTournamentsFromTheirLevelOn()
         {
-            GameServer server = Game.StartServer();
+            // Both tournaments running: a tap right of the centre brings the second card there, and it opens its own.
+            string data = Game.CopyServerData();
+            string list = Path.Combine(data, "tournament_list.json");
+            File.WriteAllText(list, File.ReadAllText(list).Replace("\"startDate\": 1797811200000", "\"startDate\": 1796601600000"));
+            GameServer server = Game.StartServer(data);
             try
             {
                 OpenTournaments();
@@ -23,6 +28,16 @@ namespace WelbeLix.Tests
                 Assert.Equal(new[] { "Season Cup", "New Year Cup" }, Cards().Select(c => Label(c, "text_name")));
                 Assert.Matches(@"^\d+:\d\d:\d\d:\d\d$", Label(Cards()[0], "text_timer"));
                 Assert.False(Game.Shown("unlockTexts"));
+
+                Game.WaitUntil(() => false, 1);
+                var tap = new PointerEventData(EventSystem.current) { pressPosition = Cards()[1].transform.position };
+                Commands.Find("Scroller_Tour").GetComponent<Scroller_Tour>().OnPointerClick(tap);
+                Game.WaitUntil(() => false, 1);
+                Button second = Cards()[1].GetComponent<Button>();
+                Assert.True(second.isActiveAndEnabled && second.interactable);
+                second.onClick.Invoke();
+                Assert.True(Game.WaitUntil(() => Game.Shown("tournamentJoin")));
+                Assert.Equal("30 games, the best five win prizes", Game.Text("descriptionText"));
             }
             finally
             {
@@ -30,7 +45,7 @@ namespace WelbeLix.Tests
             }
 
             // Below the tournaments' level (7 < 10) the element shows the level they open at instead.
-            string data = Game.CopyServerData();
+            data = Game.CopyServerData();
             string config = Path.Combine(data, "getGameConfig.json");
             File.WriteAllText(config, File.ReadAllText(config).Replace("\"tournaments\": {\"minLevel\": 5}", "\"tournaments\": {\"minLevel\": 10}"));
             server = Game.StartServer(data);

@@ -776,6 +776,9 @@ namespace WelbeLix
 			if(endDate != 0)
 				Account.SetVIPEndDate(endDate);
 
+			if(!isVIP && endDate != 0 && Account.vipEndDate < DateTime.UtcNow)
+				PopUps.VIP_Expired();
+
 			Account.username = vipName;
 			
 			if(vipName != string.Empty)

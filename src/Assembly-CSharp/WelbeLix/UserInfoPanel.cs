@@ -40,7 +40,7 @@ namespace WelbeLix
         public static void ShowPlayerPanel()
         {
             instance.Show(Account.username, Account.level, Account.avatar, Account.isVIP,
-                Account.wins, Account.outs, Account.total, new Dictionary<string, int>());
+                Account.wins, Account.outs, Account.total, Badges.instance.badgeLevels);
         }
 
         public static void ShowUserPanel(int userId, string username, string name, int wins, int loses, int leaves, int total, int level, Sprite avatar, bool isVIP, Dictionary<string, int> badgeLevels)

@@ -21,6 +21,8 @@ namespace WelbeLix
 
         private readonly List<Text> badgeTexts = new List<Text>();
 
+        public readonly Dictionary<string, int> badgeLevels = new Dictionary<string, int>();
+
         #endregion
 
         #region Unity
@@ -42,6 +44,7 @@ namespace WelbeLix
             foreach (Text badgeText in badgeTexts)
                 Destroy(badgeText.gameObject);
             badgeTexts.Clear();
+            badgeLevels.Clear();
 
             if (badges.list == null)
                 return;
@@ -59,6 +62,7 @@ namespace WelbeLix
                 badgeText.text = badgeName + " " + level;
                 badgeText.gameObject.SetActive(true);
                 badgeTexts.Add(badgeText);
+                badgeLevels[badgeName] = level;
             }
         }
 

@@ -140,6 +140,7 @@ namespace WelbeLix
 
         public void SetIndex(int index)
         {
+            this.index = index;
         }
 
         public void Enable_Button(bool b)

@@ -116,6 +116,7 @@ namespace WelbeLix
             }
 
             item_effect[0].resetRibbonOnStart = false;
+            SetIndexes();
 
             DisableButtons();
             StartPosition();
