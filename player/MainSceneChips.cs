@@ -35,6 +35,7 @@ namespace Player
             Set(fast, "fastGameEndLocalization", fastInGame);
             Set(fast, "fastGameEndText", Get<Text>(fastInGame, "descriptionText"));
             Hide(Get<Text>(fast, "timerText"));
+            Press(Get<RectTransform>(fast, "panelRect"), "fastGameCloseButton", fast.Hide);
 
             BuildWheel();
 

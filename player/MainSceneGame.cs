@@ -73,6 +73,8 @@ namespace Player
             Set(end, "greenChipsImages", Many<Image>(endRoot, "greenChipsImages", 5));
             Set(end, "starsCurve", Curve());
             Localization_EndGame endTexts = Add<Localization_EndGame>(endRoot, "endGameTexts");
+            Move(endTexts, "txt_flag_lost", rows["flag"][0]);
+            Move(endTexts, "txt_flag_won", rows["flag"][1]);
 
             // The replay offer and the new game offer: each panel is one object with its canvas and group (the canvas off
             // until the end's animation shows the panel), its text, timer and yes and no buttons; the share button shows

@@ -168,9 +168,9 @@ namespace Player
             }
             Set(list, "cards", cards);
             Move(texts, "txt_soon_fast", content.Find("fastGameButton"));
-            Move(texts, "txt_lvl_big", content.Find("bigGameButton"));
-            Move(texts, "txt_lvl_professional", content.Find("professionalGameButton"));
-            Move(texts, "txt_lvl_bonus", content.Find("bonusGameButton"));
+            Move(texts, "txt_lvl_big", content.Find("bigGameButton/lock"));
+            Move(texts, "txt_lvl_professional", content.Find("professionalGameButton/lock"));
+            Move(texts, "txt_lvl_bonus", content.Find("bonusGameButton/lock"));
         }
 
         // The common popups, closed until the game opens them.

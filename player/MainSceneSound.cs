@@ -74,7 +74,9 @@ namespace Player
             foreach (string field in new[] { "loginFBButton", "loginOKButton", "loginGuestButton" })
             {
                 Button button = Get<Button>(menu, field);
-                Set(button.gameObject.AddComponent<OnTriggerSwapColor>(), "graphic", button.gameObject.AddComponent<Image>());
+                OnTriggerSwapColor swap = button.gameObject.AddComponent<OnTriggerSwapColor>();
+                Set(swap, "graphic", button.gameObject.AddComponent<Image>());
+                Set(swap, "downColor", new Color(0.7f, 0.7f, 0.7f, 1f));
             }
             // The guest form's gender and the shop's tabs show which one is on.
             foreach (Toggle toggle in Get<Toggle>(menu, "guestMaleToggle").transform.parent.GetComponentsInChildren<Toggle>(true))
@@ -97,6 +99,10 @@ namespace Player
             ScrollRect cashGames = Get<ScrollRect>(The<InfiniteScroll>(), "scrollView");
             RectTransform left = Add<RectTransform>(cashGames.transform, "leftBorder");
             RectTransform right = Add<RectTransform>(cashGames.transform, "rightBorder");
+            RectTransform view = cashGames.GetComponent<RectTransform>();
+            view.sizeDelta = new Vector2(1800f, 600f);
+            left.anchoredPosition = new Vector2(view.rect.xMin, 0f);
+            right.anchoredPosition = new Vector2(view.rect.xMax, 0f);
             foreach (Transform card in cashGames.content)
             {
                 ScrollItemScale item = card.gameObject.AddComponent<ScrollItemScale>();

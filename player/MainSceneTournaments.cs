@@ -26,6 +26,7 @@ namespace Player
             Set(scrollRect, "content", Move(scroller, "contentPanel", scrollRect.transform));
             Item_Effect_Tour card = Add<Item_Effect_Tour>(templates, "tournamentCard");
             card.gameObject.AddComponent<Button>();
+            Set(card, "normalSizeDelta", 1f);
             Get<RectTransform>(card, "image_tr").gameObject.AddComponent<Image>();
             Get<RectTransform>(card, "back_img_tr").gameObject.AddComponent<Image>();
             Set(scroller, "item_prefab", card.gameObject);

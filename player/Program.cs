@@ -47,6 +47,7 @@ namespace Player
                 EngineLoop.Step(FrameTime);
                 if (EngineLoop.QuitRequested)
                 {
+                    EngineLoop.Quit();
                     return;
                 }
                 frame++;

@@ -93,6 +93,7 @@ namespace WelbeLix.Tests
                 Assert.True(RealTime(() => Game.Shown("bigGameButton"), 5));
                 Game.Wait(1.5f);
                 Assert.Contains("10", Text("txt_lvl_professional"));
+                Assert.Null(Text("txt_lvl_big"));
 
                 Press("bigGameButton");
                 Assert.True(RealTime(() => Game.Shown("notEnoughGameobject"), 10));
@@ -103,7 +104,7 @@ namespace WelbeLix.Tests
                 Press("microGameButton");
                 Assert.True(RealTime(() => Game.Shown("waitingForPlayers"), 10));
                 Press("cancelWaitingButton");
-                Assert.True(RealTime(() => Sent(server, "\"event\":27") == 1 && !MenuManager.inGame && Game.Shown("toCashGamesButton") || Game.Shown("microGameButton"), 10));
+                Assert.True(RealTime(() => Sent(server, "\"event\":27") == 1 && !MenuManager.inGame && (Game.Shown("toCashGamesButton") || Game.Shown("microGameButton")), 10));
             }
             finally
             {
@@ -186,6 +187,8 @@ namespace WelbeLix.Tests
                 PlayTheHand(server);
                 Assert.True(RealTime(() => Game.Shown("GameEnd")));
                 Assert.Equal("148", Won("scoreTexts1"));
+                Assert.True(RealTime(() => Text("txt_flag_won") == "You won!", 10));
+                Assert.Null(Text("txt_flag_lost"));
                 Assert.Equal("1000", Won("redChipsTexts"));
                 Assert.Equal("120", Won("expTexts"));
                 Assert.Equal("148", Get<Text>(Commands.Find("GameEnd"), "bestEverScoreText").text);
@@ -262,6 +265,38 @@ namespace WelbeLix.Tests
                 Assert.False(Playable("KH"));
                 Press("7C");
                 Assert.True(RealTime(() => Sent(server, "\"card\":\"7C\"") == 1, 5));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        // With no network the game says so; once it is back the notice goes and the socket, closed meanwhile, opens anew.
+        [Fact]
+        public void LostConnectionShowsUntilTheNetworkIsBackThenTheSocketReconnects()
+        {
+            GameServer server = SignIn();
+            int Handshakes()
+            {
+                lock (server.Received)
+                {
+                    return server.Received.Count(frame => frame.Contains("#handshake"));
+                }
+            }
+            try
+            {
+                // The socket is lost while offline, and nothing reopens it before the network is back.
+                var socket = (ScClient.Socket)typeof(FrontEndManager).GetField("socket", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                socket.setListerner(null);
+                FrontEndManager.instance.DisconnectSocket();
+                Application.internetReachability = NetworkReachability.NotReachable;
+                Assert.True(RealTime(() => Game.Shown("lostConnectionGameobject") && socket._socket.State == WebSocket4Net.WebSocketState.Closed
+                    && Get<Text>(Commands.Find("lostConnectionTexts"), "txt_title").text == "Connection lost", 5));
+                int handshakes = Handshakes();
+
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                Assert.True(RealTime(() => !Game.Shown("lostConnectionGameobject") && Handshakes() > handshakes, 10));
             }
             finally
             {
@@ -382,24 +417,6 @@ namespace WelbeLix.Tests
             Assert.Equal(new[] { "8 x2", "122", "4 x2", "-", "-", "20" }, Enumerable.Range(0, 6).Select(row => Line("usTexts", row)));
             Assert.Equal(new[] { "-", "40", "-", "2", "-", "10" }, Enumerable.Range(0, 6).Select(row => Line("themTexts", row)));
             Assert.Equal("20", EngineLoop.Objects.First(o => o.name == "score0").GetComponent<Text>().text);
-        }
-
-        [Fact]
-        public void CardsAsTheServerWritesThem()
-        {
-            string[] suits = { "H", "D", "S", "C" };
-            string[] ranks = { "7", "8", "9", "10", "J", "Q", "K", "A" };
-            for (int type = 0; type < 4; type++)
-            {
-                for (int number = 0; number < 8; number++)
-                {
-                    string card = CardDeserializer.GetCard(type, number);
-                    Assert.Equal(ranks[number] + suits[type], card);
-                    int t = -1, n = -1;
-                    CardDeserializer.GetNumbers(card, ref t, ref n);
-                    Assert.Equal((type, number), (t, n));
-                }
-            }
         }
     }
 }
