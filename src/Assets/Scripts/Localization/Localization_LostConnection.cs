@@ -20,6 +20,9 @@ namespace WelbeLix {
 			
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		private void OnDestroy () {
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 	}
 
 }

@@ -35,6 +35,9 @@ namespace WelbeLix {
 			
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		private void OnDestroy () {
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 	}
 
 }

@@ -12,6 +12,9 @@ namespace WelbeLix {
 			
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		void OnDestroy () {
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 		
 		public void Translate () {
 			

@@ -59,6 +59,10 @@ namespace WelbeLix {
 			Translate();
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		void OnDestroy()
+		{
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 	}
 	
 }

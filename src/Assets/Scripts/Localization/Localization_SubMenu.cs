@@ -22,6 +22,10 @@ namespace WelbeLix
 			Translate();
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		void OnDestroy()
+		{
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 	}
 	
 }

@@ -31,6 +31,9 @@ namespace WelbeLix {
 			
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		private void OnDestroy() {
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 
 
 

@@ -46,5 +46,9 @@ namespace WelbeLix
             Translate();
             LanguageManager.OnLanguageChange += Translate;
         }
+        private void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= Translate;
+        }
     }
 }

@@ -98,6 +98,10 @@ namespace WelbeLix
             Translate();
             LanguageManager.OnLanguageChange += Translate;
         }
+        private void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= Translate;
+        }
 
         public void SetFastEnabled()
         {

@@ -37,5 +37,9 @@ namespace WelbeLix
             Translate();
             LanguageManager.OnLanguageChange += Translate;
         }
+        private void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= Translate;
+        }
     }
 }

@@ -14,6 +14,10 @@ namespace WelbeLix
             this.Translate();
             LanguageManager.OnLanguageChange += this.Translate;
         }
+        void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= this.Translate;
+        }
         public void Translate()
         {
             this.descriptionText.text = LanguageManager.Games_Fast_InGame_Description(FastGamePopup.TimeLeftText, this.chipRequired);

@@ -22,6 +22,10 @@ namespace WelbeLix
             this.Translate();
             LanguageManager.OnLanguageChange += this.Translate;
         }
+        void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= this.Translate;
+        }
         public void Translate()
         {
             this.titleText.text = LanguageManager.Games_Fast_Game();

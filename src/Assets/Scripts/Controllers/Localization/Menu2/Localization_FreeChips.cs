@@ -20,5 +20,9 @@ namespace WelbeLix
             Translate();
             LanguageManager.OnLanguageChange += Translate;
         }
+        private void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= Translate;
+        }
     }
 }

@@ -24,5 +24,9 @@ namespace WelbeLix
             Translate();
             LanguageManager.OnLanguageChange += Translate;
         }
+        private void OnDestroy()
+        {
+            LanguageManager.OnLanguageChange -= Translate;
+        }
     }
 }

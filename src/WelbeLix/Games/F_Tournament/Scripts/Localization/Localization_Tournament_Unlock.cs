@@ -24,5 +24,9 @@ namespace WelbeLix {
 			Translate();
 			LanguageManager.OnLanguageChange += Translate;
 		}
+		void OnDestroy()
+		{
+			LanguageManager.OnLanguageChange -= Translate;
+		}
 	}
 }
