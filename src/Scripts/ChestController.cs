@@ -68,6 +68,9 @@ public class ChestController : MonoBehaviour {
         greenScoreText.enabled = false;
         redScoreText.enabled = false;
 
+        greenScoreText.color = new Color(greenScoreText.color.r, greenScoreText.color.g, greenScoreText.color.b, 1f);
+        redScoreText.color = new Color(redScoreText.color.r, redScoreText.color.g, redScoreText.color.b, 1f);
+
         greenScoreText.rectTransform.anchoredPosition = new Vector2(0f, -10f);
         redScoreText.rectTransform.anchoredPosition = new Vector2(0f, -10f);
 

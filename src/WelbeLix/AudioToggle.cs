@@ -58,6 +58,12 @@ namespace WelbeLix
             }
         }
 
+        private void OnDestroy ()
+        {
+            Settings.onMusicChange -= OnValueChanged;
+            Settings.onSoundChange -= OnValueChanged;
+        }
+
         private void OnButtonClick ()
         {
             muted = !muted;

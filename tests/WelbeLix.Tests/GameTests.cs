@@ -19,10 +19,10 @@ namespace WelbeLix.Tests
         private const int Facebook = 2, Guest = 3;
 
         // A guest (or a Facebook player) who has played before: the game signs in at once and shows the main menu.
-        private static GameServer SignIn(int authType = Guest)
+        private static GameServer SignIn(int authType = Guest, string serverData = null, string data = null)
         {
-            GameServer server = Game.StartServer();
-            string data = Game.NewDataPath();
+            GameServer server = Game.StartServer(serverData);
+            data = data ?? Game.NewDataPath();
             File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"ints\":{\"firstRun\":0,\"authType\":" + authType
                 + ",\"everGuest\":1,\"guest\":" + (authType == Guest ? 1 : 0) + "},\"floats\":{},\"strings\":{\"version\":\"1.0\",\"language\":\"English\"}}");
             Game.Start(data);
@@ -331,6 +331,27 @@ namespace WelbeLix.Tests
             finally
             {
                 server.Stop();
+            }
+        }
+
+        // A gift's picture that does not come (the server has none) is asked for again at the next start.
+        [Fact]
+        public void AGiftPictureThatDidNotComeIsAskedForAgain()
+        {
+            string serverData = Game.CopyServerData();
+            File.Delete(Path.Combine(serverData, "images", "gifts", "rose.png"));
+            string data = Game.NewDataPath();
+            for (int start = 0; start < 2; start++)
+            {
+                GameServer server = SignIn(Guest, serverData, data);
+                try
+                {
+                    Assert.True(RealTime(() => { lock (server.Requests) { return server.Requests.Contains("/images/gifts/rose.png"); } }, 5));
+                }
+                finally
+                {
+                    server.Stop();
+                }
             }
         }
 

@@ -30,6 +30,10 @@ namespace WelbeLix.Tests
                 Assert.False(Game.Shown("unlockTexts"));
 
                 Game.WaitUntil(() => false, 1);
+                // A tap left of the first card, which has none before it, leaves that card open.
+                var left = new PointerEventData(EventSystem.current) { pressPosition = Cards()[0].transform.position - Vector3.right };
+                Commands.Find("Scroller_Tour").GetComponent<Scroller_Tour>().OnPointerClick(left);
+                Assert.True(Cards()[0].GetComponent<Button>().isActiveAndEnabled);
                 var tap = new PointerEventData(EventSystem.current) { pressPosition = Cards()[1].transform.position };
                 Commands.Find("Scroller_Tour").GetComponent<Scroller_Tour>().OnPointerClick(tap);
                 Game.WaitUntil(() => false, 1);

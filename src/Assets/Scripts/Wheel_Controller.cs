@@ -276,7 +276,7 @@ namespace WelbeLix
 
 				wheel.localEulerAngles = new Vector3 (0, 0, speed*spin_direction);
 
-				if (speed == _finalAngle) {
+				if (percent >= 1f) {
 					_isSpin = false;					
 					StartCoroutine (HighLightSector ());
 				}

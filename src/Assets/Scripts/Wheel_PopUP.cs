@@ -64,6 +64,10 @@ namespace WelbeLix {
 
 		}
 
+		void OnDestroy(){
+			Wheel_Controller.OnWheelFinish -= new Wheel_Controller.WheelEvent (StartReward);
+		}
+
 		void Clicked(){			
 			StopAllCoroutines ();
 			chest_anim.Stop ();
@@ -176,6 +180,7 @@ namespace WelbeLix {
 			}
 
 			discount_rect.gameObject.SetActive (false);
+			discount_rect.localScale = Vector3.one;
 			getReward.interactable = true;
 		}
 			

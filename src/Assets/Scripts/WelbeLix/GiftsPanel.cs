@@ -116,6 +116,10 @@ namespace WelbeLix
                 var www = new WWW(json.GetField("src").str);
 
                 yield return www;
+                if (!string.IsNullOrEmpty(www.error))
+                {
+                    yield break;
+                }
                 //Конвертируем в PNG
                 byte[] bytes = www.texture.EncodeToPNG();
                 var file = File.Open(giftPath + ".png", FileMode.Create);

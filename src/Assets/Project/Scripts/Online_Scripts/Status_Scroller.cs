@@ -106,6 +106,7 @@ public class Item_Status : InfinityBaseItem
         info_score_array[2].text = "+"+Status_Scroller.instance.Get_Capot(_index) + multiply;
         info_score_array[3].text = "+"+Status_Scroller.instance.Get_Mars(_index);
         info_score_array[4].text = "+"+Status_Scroller.instance.Get_Total(_index);
+        Status_Scroller.instance.OnScroll -= Update_Distance;
         Status_Scroller.instance.OnScroll += Update_Distance;
     }
 

@@ -189,13 +189,16 @@ namespace WelbeLix
         private void StartTimer()
         {
             TimeSpan new_timer;
+            if (Timer_IE != null)
+            {
+                StopCoroutine(Timer_IE);
+            }
             if (DateTime.UtcNow < startDate)//We are waiting to start
             {
                 new_timer = startDate - DateTime.UtcNow;
 
                 SetInteractable(false);
                 Timer_IE = TimerIE(new_timer);
-                StopCoroutine(Timer_IE);
                 StartCoroutine(Timer_IE);
 
                 timer_icon.enabled = true;
@@ -207,7 +210,6 @@ namespace WelbeLix
                 SetInteractable(true);
 
                 Timer_IE = TimerIE(new_timer);
-                StopCoroutine(Timer_IE);
                 StartCoroutine(Timer_IE);
 
                 timer_icon.enabled = true;

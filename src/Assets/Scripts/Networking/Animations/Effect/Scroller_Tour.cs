@@ -279,7 +279,6 @@ namespace WelbeLix
             if (drag) return;
             if (scrollrect.velocity != Vector2.zero) return;
 
-            DisableButtons();
             Vector3 clicked_position = Camera.main.ScreenToWorldPoint(eventData.pressPosition);
 
             if (clicked_position.y < 3 && clicked_position.y > -3)
@@ -287,6 +286,7 @@ namespace WelbeLix
                 if (clicked_position.x < center.position.x)
                 {
                     if (last_selected_index == 0) return;
+                    DisableButtons();
                     int selected_index = last_selected_index - 1;
                     DOTween.Kill("scroll_tween");
 
@@ -306,6 +306,7 @@ namespace WelbeLix
                 else if (clicked_position.x > center.position.x)
                 {
                     if (last_selected_index == items.Length - 1) return;
+                    DisableButtons();
                     int selected_index = last_selected_index + 1;
                     DOTween.Kill("scroll_tween");
                     Vector2 target_pos = (Vector2)scrollrect.transform.InverseTransformPoint(scrollrect.content.position)
