@@ -80,6 +80,7 @@ namespace WelbeLix
 
         private void LoadStop(float delay)
         {
+            DOTween.Kill("loading");
             loadSlider.value = 0;
             StartCoroutine(LoadStopIE(delay));
         }
@@ -92,7 +93,7 @@ namespace WelbeLix
 
         IEnumerator LoadCompleteIE()
         {
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSeconds(loadCompleteDelay);
             OnLoadingCompleted(true);
         }
     }

@@ -42,6 +42,8 @@ namespace WelbeLix
         private IEnumerator ShowChipsIE(int count)
         {
             amountText.text = "+" + count;
+            amountText.DOKill();
+            amountText.rectTransform.DOKill();
             amountText.rectTransform.localPosition = amountStartPosition;
             amountText.color = Color.white;
             amountText.rectTransform.DOLocalMoveY(amountStartPosition.y + 150f, 0.8f).SetEase(Ease.OutQuart);

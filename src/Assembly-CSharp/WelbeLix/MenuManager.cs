@@ -1229,7 +1229,7 @@ namespace WelbeLix
 
         public static VipPack GetVipPackById(int id)
         {
-            return instance.vipPacks.Single(x => x.id == id);
+            return instance.vipPacks.SingleOrDefault(x => x.id == id);
         }
 
         private void GetAllInfo()

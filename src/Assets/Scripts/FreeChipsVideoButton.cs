@@ -29,6 +29,12 @@ namespace WelbeLix
             SetListeners();
         }
 
+        void OnDestroy()
+        {
+            FrontEndManager.onTryViewVideo -= OnTryViewVideo;
+            FrontEndManager.onGetVideoTime -= OnGetVideoTime;
+        }
+
         void SetCameraState()
         {
             imageBoard.DOColor(available ? Color.white : fadeColor, 0.1f);

@@ -114,6 +114,7 @@ namespace WelbeLix
             }
 
             float row = shown.Count * cardSpacing;
+            int front = 0;
 
             foreach (Transform card in shown)
             {
@@ -127,7 +128,7 @@ namespace WelbeLix
                 else if (x > row / 2f)
                 {
                     card.localPosition -= new Vector3(row, 0f, 0f);
-                    card.SetAsFirstSibling();
+                    card.SetSiblingIndex(front++);
                 }
             }
         }

@@ -56,6 +56,7 @@ namespace WelbeLix
         private Color vipColor;
 
         private bool isWaitingForGame = false;
+        private IEnumerator waitingScreenIE;
 
         private void Awake()
         {
@@ -172,9 +173,15 @@ namespace WelbeLix
 
                 isWaitingForGame = isGameRequest;
 
+                if (waitingScreenIE != null)
+                {
+                    StopCoroutine(waitingScreenIE);
+                }
+
                 if (disableTime != 0f)
                 {
-                    StartCoroutine(WaitingScreenIE(disableTime));
+                    waitingScreenIE = WaitingScreenIE(disableTime);
+                    StartCoroutine(waitingScreenIE);
                 }
             }
         }
@@ -331,7 +338,7 @@ namespace WelbeLix
                             if (amount <= 0)
                             {
                                 Debug.Log("OnAddResources: Amount <= 0");
-                                return;
+                                continue;
                             }
 
                             switch (chips)
@@ -364,7 +371,7 @@ namespace WelbeLix
                             if (vipPack == null)
                             {
                                 Debug.Log("OnAddResources: There is no vipPack with id " + Convert.ToInt32(id));
-                                return;
+                                continue;
                             }
 
                             int redChipsBonus = vipPack.bonus["red"];

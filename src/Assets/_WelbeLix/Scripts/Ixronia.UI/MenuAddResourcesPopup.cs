@@ -343,7 +343,7 @@ namespace WelbeLix
 
             this.chestPanelRect.DOScale(0, 0.3f).SetEase(Ease.InBack);
 
-            Destroy(this.gameObject);
+            Destroy(this.gameObject, 0.3f);
         }
     }
 }

@@ -26,6 +26,8 @@ namespace WelbeLix
         {
             this.gameObject.SetActive(true);
 
+            this.fadeImage.DOKill();
+            this.panelRect.DOKill();
             this.fadeImage.DOFade(0.78f, 0.3f);
             this.panelRect.DOScale(1, 0.3f);
         }

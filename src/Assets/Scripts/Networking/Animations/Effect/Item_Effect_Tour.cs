@@ -272,13 +272,13 @@ namespace WelbeLix
             {
                 main_color = Color.white;
                 _image.color = new Color(main_color.r, main_color.g, main_color.b,_image.color.a);
-                back_image.color = new Color(main_color.r, main_color.g, main_color.b, _image.color.a);
+                back_image.color = new Color(main_color.r, main_color.g, main_color.b, back_image.color.a);
             }
             else
             {
                 main_color = Color.grey;
                 _image.color = new Color(main_color.r, main_color.g, main_color.b, _image.color.a);
-                back_image.color = new Color(main_color.r, main_color.g, main_color.b, _image.color.a);
+                back_image.color = new Color(main_color.r, main_color.g, main_color.b, back_image.color.a);
             }
         }
 

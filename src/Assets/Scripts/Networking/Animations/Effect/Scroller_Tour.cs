@@ -295,7 +295,7 @@ namespace WelbeLix
 
                     DOTween.To(() => { return scrollrect.content.anchoredPosition;  },
                         x => { scrollrect.content.anchoredPosition = x; },
-                        target_pos, 0.3f).OnComplete(() =>
+                        target_pos, 0.3f).SetId("scroll_tween").OnComplete(() =>
                         {
                             scrollrect.velocity = Vector2.zero;
                             last_selected_index = selected_index;
@@ -314,7 +314,7 @@ namespace WelbeLix
 
                     DOTween.To(() => { return scrollrect.content.anchoredPosition; },
                         x => { scrollrect.content.anchoredPosition = x; },
-                        target_pos, 0.3f).OnComplete(() => 
+                        target_pos, 0.3f).SetId("scroll_tween").OnComplete(() => 
                         {
                             scrollrect.velocity = Vector2.zero; 
                             last_selected_index = selected_index;

@@ -658,6 +658,11 @@ namespace WelbeLix
 			OpenButtons(false);
 		}
 
+		void OnDestroy()
+		{
+			event_user_buttons_opened -= CloseButtons;
+		}
+
 		public void CloseButtons(float delay)
 		{
 		}
