@@ -55,6 +55,35 @@ namespace WelbeLix.Tests
             Assert.True(Step(() => Red() == "4200", 10f));
         }
 
+        // The wheel comes again after a game; a second discount flies out of the chest as the first did.
+        [Fact]
+        public void TheWheelsSecondDiscountShowsAsTheFirst()
+        {
+            SignIn(data => File.WriteAllText(Path.Combine(data, "wheel_data.json"),
+                File.ReadAllText(Path.Combine(data, "wheel_data.json")).Replace("\"segment\": 4", "\"segment\": 3")));
+            for (int spin = 0; spin < 2; spin++)
+            {
+                Assert.True(Step(() => Game.Shown("wheelMenuButton")));
+                Assert.True(Commands.Click("wheelMenuButton"));
+                Assert.True(Step(() => Game.Shown("SpinBtnAnim")));
+                Assert.True(Commands.Click("SpinBtnAnim"));
+                Step(() => false, 1f);
+                Assert.True(Commands.Click("StopBtnAnim"));
+                Assert.True(Step(() => Game.Shown("getReward"), 15f));
+                Assert.True(Commands.Click("getReward"));
+                Assert.True(Step(() => Game.Shown("discount_rect")));
+                Assert.Equal(Vector3.one, Find<RectTransform>("discount_rect").localScale);
+                Assert.Equal("x2", Label("text", "discount_rect"));
+                Assert.True(Step(() => !Game.Shown("wheelGameobject"), 10f));
+                if (spin == 0)
+                {
+                    Assert.True(Commands.Click("backButton"));
+                    Step(() => false, 2f);
+                    WinAGameAndDeclineTheNext();
+                }
+            }
+        }
+
         [Fact]
         public void ShopShowsStorePricesAnUnpaidPurchaseCreditsNothingAndAnApprovedOneShowsTheServersChips()
         {
