@@ -189,13 +189,16 @@ namespace WelbeLix
         private void StartTimer()
         {
             TimeSpan new_timer;
+            if (Timer_IE != null)
+            {
+                StopCoroutine(Timer_IE);
+            }
             if (DateTime.UtcNow < startDate)//We are waiting to start
             {
                 new_timer = startDate - DateTime.UtcNow;
 
                 SetInteractable(false);
                 Timer_IE = TimerIE(new_timer);
-                StopCoroutine(Timer_IE);
                 StartCoroutine(Timer_IE);
 
                 timer_icon.enabled = true;
@@ -207,7 +210,6 @@ namespace WelbeLix
                 SetInteractable(true);
 
                 Timer_IE = TimerIE(new_timer);
-                StopCoroutine(Timer_IE);
                 StartCoroutine(Timer_IE);
 
                 timer_icon.enabled = true;
@@ -270,13 +272,13 @@ namespace WelbeLix
             {
                 main_color = Color.white;
                 _image.color = new Color(main_color.r, main_color.g, main_color.b,_image.color.a);
-                back_image.color = new Color(main_color.r, main_color.g, main_color.b, _image.color.a);
+                back_image.color = new Color(main_color.r, main_color.g, main_color.b, back_image.color.a);
             }
             else
             {
                 main_color = Color.grey;
                 _image.color = new Color(main_color.r, main_color.g, main_color.b, _image.color.a);
-                back_image.color = new Color(main_color.r, main_color.g, main_color.b, _image.color.a);
+                back_image.color = new Color(main_color.r, main_color.g, main_color.b, back_image.color.a);
             }
         }
 
