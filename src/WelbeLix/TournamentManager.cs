@@ -302,6 +302,9 @@ namespace WelbeLix {
 
 		void OnLanguageChange() {
 		
+			if (listJson == null)
+				return;
+
 			string[] names = new string[listJson.Count];
 
 			for (int i = 0; i < listJson.Count; i++) {
@@ -375,10 +378,9 @@ namespace WelbeLix {
 				string id = joinedToursListJson[i].GetField("_id").ToString().Remove(0,1);
 				id = id.Remove(id.Length-1,1);
 
-				FrontEndManager.instance.post_getTournamentUserPosition(id, i);
-
 				for (int u = 0; u < tourIDs.Length; u++) {
 					if(id == tourIDs[u]) {
+						FrontEndManager.instance.post_getTournamentUserPosition(id, u);
 						joinedTours[u] = true;
 						break;
 					}

@@ -159,10 +159,18 @@ namespace WelbeLix.Tests
             Assert.False(Game.Shown("failPanel"));
         }
 
+        // The wheel stops on a discount, which loads the game's settings anew; then a VIP pack comes with the chips.
         [Fact]
         public void LevelUpBadgesFestivalsAndNotificationsShowTheirPopups()
         {
-            SignIn();
+            SignIn(data =>
+            {
+                string wheel = Path.Combine(data, "wheel_data.json");
+                File.WriteAllText(wheel, File.ReadAllText(wheel).Replace("\"segment\": 4", "\"segment\": 3"));
+                string notifications = Path.Combine(data, "checkNotifications.json");
+                File.WriteAllText(notifications, File.ReadAllText(notifications)
+                    .Replace("\"amount\": 10}", "\"amount\": 10}, {\"type\": \"vip\", \"vipId\": 2, \"chips\": \"red\", \"amount\": 0}"));
+            });
             Assert.True(Step(() => Game.Shown("levelUpPopUp")));
             Assert.Equal("7", Label("levelText", "levelUpPopUp"));
             Assert.Equal("+1000", Label("redChipsText", "levelUpPopUp"));
@@ -172,9 +180,20 @@ namespace WelbeLix.Tests
             Assert.True(Commands.Click("collectButton"));
             Assert.True(Step(() => Red() == "4200", 10f));
 
+            Assert.True(Commands.Click("wheelMenuButton"));
+            Assert.True(Step(() => Game.Shown("SpinBtnAnim")));
+            Assert.True(Commands.Click("SpinBtnAnim"));
+            Step(() => false, 1f);
+            Assert.True(Commands.Click("StopBtnAnim"));
+            Assert.True(Step(() => Game.Shown("getReward"), 15f));
+            Assert.True(Commands.Click("getReward"));
+            Assert.True(Step(() => Count("/api/getGameConfig") == 2));
+            Step(() => false, 4f);
+
             server.Push("chargeUser");
             Assert.True(Step(() => Requested("/api/checkNotifications")));
-            Assert.True(Step(() => Popups().Length == 2));
+            Assert.True(Step(() => Popups().Length == 3));
+            Assert.Contains(Popups(), p => p.GetComponentsInChildren<Text>().Any(t => t.text == "+25000"));
             Commands.Click(Popups()[0].transform.Find("getRewardButton").gameObject.name);
             Assert.True(Step(() => Red() == "5200", 10f));
         }

@@ -19,9 +19,9 @@ namespace WelbeLix.Tests
         private const int Facebook = 2, Guest = 3;
 
         // A guest (or a Facebook player) who has played before: the game signs in at once and shows the main menu.
-        private static GameServer SignIn(int authType = Guest)
+        private static GameServer SignIn(int authType = Guest, string serverData = null)
         {
-            GameServer server = Game.StartServer();
+            GameServer server = Game.StartServer(serverData);
             string data = Game.NewDataPath();
             File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"ints\":{\"firstRun\":0,\"authType\":" + authType
                 + ",\"everGuest\":1,\"guest\":" + (authType == Guest ? 1 : 0) + "},\"floats\":{},\"strings\":{\"version\":\"1.0\",\"language\":\"English\"}}");
@@ -253,16 +253,37 @@ namespace WelbeLix.Tests
         }
 
         // Coming back to a game that goes on: WELCOME_USER_CB with the session's data puts the table back as it was
-        // (players, the hand, the trick on the table) and the player plays on.
+        // (players, the hand, the trick on the table, the bazar's talks) and the player plays on. Both tierces of the hand
+        // are offered; the chips unchanged, the player's data is asked for once more ten seconds later.
         [Fact]
         public void WelcomeBackContinuesTheLastSession()
         {
-            GameServer server = SignIn();
+            string data = Game.CopyServerData();
+            string script = Path.Combine(data, "socket.json");
+            File.WriteAllText(script, File.ReadAllText(script)
+                .Replace("\"cards\": [\"KH\", \"QH\", \"KS\", \"10S\"", "\"cards\": [\"KH\", \"QH\", \"JH\", \"10S\"")
+                .Replace("\"bazarTalks\": []", "\"bazarTalks\": [{\"userId\": 3003, \"team\": 0, \"isContra\": false, \"isRecontra\": false, \"pass\": true}]")
+                .Replace("\"delay\": 1500, \"data\": {\"event\": 5, \"cards\": [\"7C\"], \"announcements\": [", "\"delay\": 1500, \"data\": {\"event\": 5, \"cards\": [\"7C\"], \"announcements\": [[\"KH\", \"QH\", \"JH\"], "));
+            GameServer server = SignIn(Guest, data);
+            int UserInfos()
+            {
+                lock (server.Requests)
+                {
+                    return server.Requests.Count(r => r.StartsWith("/api/userUpdates"));
+                }
+            }
+            float Y(string card) => Commands.Find(card).transform.localPosition.y;
             try
             {
+                int userInfos = UserInfos();
                 server.Push("lastSession");
                 Assert.True(RealTime(() => Text("topNameText") == "Aram" && Playable("7C"), 10));
                 Assert.False(Playable("KH"));
+                Assert.True(RealTime(() => Game.Shown("announceButton"), 5));
+                Game.Wait(1f);
+                Assert.True(Y("KH") > Y("10S") + 50 && Y("KD") > Y("10S") + 50);
+                Assert.Equal(userInfos + 1, UserInfos());
+                Assert.True(RealTime(() => UserInfos() == userInfos + 2, 15));
                 Press("7C");
                 Assert.True(RealTime(() => Sent(server, "\"card\":\"7C\"") == 1, 5));
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Player;
 using UnityEngine;
@@ -144,7 +145,19 @@ namespace WelbeLix.Tests
         [Fact]
         public void LanguageChosenInTheSettingsTranslatesTheTexts()
         {
-            GameServer server = Game.StartServer();
+            // The tournament list has not come yet (the server does not answer it): the change goes without a failure.
+            string data = Game.CopyServerData();
+            File.Delete(Path.Combine(data, "tournament_list.json"));
+            GameServer server = Game.StartServer(data);
+            var failures = new List<string>();
+            Application.LogCallback log = (text, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                {
+                    failures.Add(text);
+                }
+            };
+            Application.logMessageReceived += log;
             try
             {
                 SignInAsGuest(Game.NewDataPath());
@@ -165,9 +178,11 @@ namespace WelbeLix.Tests
                 Assert.True(Commands.Click("languageArmenianButton"));
                 Game.Wait(0.5f);
                 Assert.Equal("Դուրս գալ", Game.Text("txt_logout"));
+                Assert.Empty(failures);
             }
             finally
             {
+                Application.logMessageReceived -= log;
                 server.Stop();
             }
         }

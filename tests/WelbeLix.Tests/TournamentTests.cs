@@ -16,10 +16,14 @@ namespace WelbeLix.Tests
         [Fact]
         public void TheListShowsTheTournamentsFromTheirLevelOn()
         {
-            // Both tournaments running: a tap right of the centre brings the second card there, and it opens its own.
+            // Both tournaments running: a tap right of the centre brings the second card there, and it opens its own;
+            // joined, it shows the player's place in it.
             string data = Game.CopyServerData();
             string list = Path.Combine(data, "tournament_list.json");
             File.WriteAllText(list, File.ReadAllText(list).Replace("\"startDate\": 1797811200000", "\"startDate\": 1796601600000"));
+            string user = Path.Combine(data, "tournament_getUser.json");
+            string joined = File.ReadAllText(user).Replace(SeasonCup, "5fd9e7b2e13b2c0012a4c3d8");
+            File.WriteAllText(user, "{\"tournaments\": [], \"toursGameScores\": []}");
             GameServer server = Game.StartServer(data);
             try
             {
@@ -38,6 +42,12 @@ namespace WelbeLix.Tests
                 second.onClick.Invoke();
                 Assert.True(Game.WaitUntil(() => Game.Shown("tournamentJoin")));
                 Assert.Equal("30 games, the best five win prizes", Game.Text("descriptionText"));
+
+                File.WriteAllText(user, joined);
+                Assert.True(Commands.Click("joinButton"));
+                Assert.True(Game.WaitUntil(() => Game.Shown("tournamentGameList") && Game.Text("positionText") == "3"));
+                Assert.Equal("New Year Cup", Game.Text("nameText"));
+                Assert.Equal("25000", Game.Text("rewardText"));
             }
             finally
             {

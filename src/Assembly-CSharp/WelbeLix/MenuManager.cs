@@ -1060,6 +1060,7 @@ namespace WelbeLix
             }
             
             List<JSONObject> vipPacksJSON = json.GetField("vipPacks").list;
+            vipPacks.Clear();
             foreach (JSONObject vipPackJSON in vipPacksJSON)
             {
                 int _id = Convert.ToInt32(vipPackJSON.GetField("id").ToString());

@@ -15,7 +15,7 @@ namespace WelbeLix
     {
         #region Constants
         private const string url_socket_connect =
-            "ws://game-api.example/socketcluster/?token=";
+            "wss://game-api.example/socketcluster/?token=";
         private const string url_auth = "https://game-api.example/api/dev/auth/";
         private const string url_auth_fb =
             "https://game-api.example/api/auth/fb/";
@@ -1507,16 +1507,11 @@ namespace WelbeLix
                         if (getter != null)
                             talk.userId = Convert_ToInt32(getter);
 
-                        Dictionary<string, object> talkInfo = new Dictionary<string, object>();
-                        talkDict.TryGetValue("isContra", out getter);
-                        if (getter != null)
-                            talkInfo = (Dictionary<string, object>)getter;
-
-                        talkInfo.TryGetValue("pass", out getter);
+                        talkDict.TryGetValue("pass", out getter);
                         if (getter != null)
                             talk.pass = Convert_ToBoolean(getter);
 
-                        talkInfo.TryGetValue("suit", out getter);
+                        talkDict.TryGetValue("suit", out getter);
                         if (getter != null)
                             talk.suit = Convert_ToInt32(getter);
 
@@ -2037,7 +2032,9 @@ namespace WelbeLix
                     CardDeserializer.GetNumbers(Convert_ToString(subGetterList[j]), ref cardType[j], ref cardNumber[j]);
                 }
 
-                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.AnnouncementOffer(type, cardNumber, cardType); });
+                int[] offerNumbers = cardNumber;
+                int[] offerTypes = cardType;
+                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.AnnouncementOffer(type, offerNumbers, offerTypes); });
             }
         }
 
@@ -2531,14 +2528,13 @@ namespace WelbeLix
         {
             WWWForm form = new WWWForm();
             form.AddField("userId", _playerId.ToString());
-            WWW www = new WWW(url_user_info, form);
             if (delay == 0)
             {
-                StartCoroutine(post_userInfoIE(www, inGameplayRequest));
+                StartCoroutine(post_userInfoIE(new WWW(url_user_info, form), inGameplayRequest));
             }
             else
             {
-                Timing.CallDelayed(delay, () => { Timing.RunCoroutine(post_userInfoDelayIE(www, inGameplayRequest)); });
+                Timing.CallDelayed(delay, () => { Timing.RunCoroutine(post_userInfoDelayIE(new WWW(url_user_info, form), inGameplayRequest)); });
             }
         }
         IEnumerator<float> post_userInfoDelayIE(WWW www, bool inGameplayRequest)
@@ -2949,7 +2945,7 @@ namespace WelbeLix
             if (www.error == null && www.text != string.Empty)
             {
                 JSONObject json = new JSONObject(www.text);
-                json.AddField("index", 0);
+                json.AddField("index", index);
                 if (Settings.devMode)
                     Debug.Log(json.Print(true));
                 if (onTournamentUserPosition != null)
