@@ -52,6 +52,20 @@ namespace WelbeLix {
 
 		}
 
+		void OnDestroy() {
+
+			LanguageManager.OnLanguageChange -= SetLanguageIndex;
+			LanguageManager.OnLanguageChange -= OnLanguageChange;
+
+			FrontEndManager.onTournamentList -= OnTournamentList;
+			FrontEndManager.onTournamentJoin -= OnTournamentJoin;
+			FrontEndManager.onTournamentUserPosition -= OnTournamentUserPosition;
+			FrontEndManager.onTournamentGetUser -= OnTournamentGetUser;
+			FrontEndManager.onTournamentHistory -= OnTournamentHistory;
+			FrontEndManager.onTournamentTop -= OnTournamentTop;
+
+		}
+
 		void ButtonPressed(int index) {
 
 			currentIndex = index;

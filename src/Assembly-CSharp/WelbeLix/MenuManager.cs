@@ -779,10 +779,11 @@ namespace WelbeLix
 			if(!isVIP && endDate != 0 && Account.vipEndDate < DateTime.UtcNow)
 				PopUps.VIP_Expired();
 
-			Account.username = vipName;
-			
 			if(vipName != string.Empty)
+			{
+				Account.username = vipName;
 				usernameText.text = vipName;
+			}
 
 			usernameText.color = !isVIP ? simpleColor : vipColor;
 
@@ -944,7 +945,7 @@ namespace WelbeLix
 			if (minLevel > Account.level || micro.GetField("disabled").b)
 			{
 				lockedGameNames.Add("micro");
-				if (!lockedGamesLevels.ContainsKey("micro"))
+				if (!micro.GetField("disabled").b && !lockedGamesLevels.ContainsKey("micro"))
 					lockedGamesLevels.Add("micro", minLevel);
 			}
 			
@@ -968,7 +969,7 @@ namespace WelbeLix
 			if (minLevel > Account.level || big.GetField("disabled").b)
 			{
 				lockedGameNames.Add("big");
-				if (!lockedGamesLevels.ContainsKey("big"))
+				if (!big.GetField("disabled").b && !lockedGamesLevels.ContainsKey("big"))
 					lockedGamesLevels.Add("big", minLevel);
 			}
 			scoreEndDictionary.Add(roomName, (int) big.GetField("scoreEnd").i);
@@ -991,7 +992,7 @@ namespace WelbeLix
 			if (minLevel > Account.level || professional.GetField("disabled").b)
 			{
 				lockedGameNames.Add("professional");
-				if (!lockedGamesLevels.ContainsKey("professional"))
+				if (!professional.GetField("disabled").b && !lockedGamesLevels.ContainsKey("professional"))
 					lockedGamesLevels.Add("professional", minLevel);
 			}
 			
@@ -1010,7 +1011,7 @@ namespace WelbeLix
 			if (minLevel > Account.level || bonus.GetField("disabled").b)
 			{
 				lockedGameNames.Add("bonus");
-				if (!lockedGamesLevels.ContainsKey("bonus"))
+				if (!bonus.GetField("disabled").b && !lockedGamesLevels.ContainsKey("bonus"))
 					lockedGamesLevels.Add("bonus", minLevel);
 			}
 			
@@ -1153,6 +1154,10 @@ namespace WelbeLix
                         case "\"green\"":
                             sumWheel += Convert.ToInt32(prizes[j].GetField("amount").ToString());
                             break;
+
+                        case "\"yellow\"":
+                            sumYellow += Convert.ToInt32(prizes[j].GetField("amount").ToString());
+                            break;
                     }
                 }
 			}
@@ -1216,7 +1221,7 @@ namespace WelbeLix
 							}
 						});
 
-					GoldChipAnimation.ShowChips(Account.yellow - yellow);
+					GoldChipAnimation.ShowChips(yellowDelta);
 				}
 					
             }

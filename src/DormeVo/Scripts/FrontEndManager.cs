@@ -1333,7 +1333,7 @@ namespace WelbeLix
                     dataGetter.TryGetValue("wins", out getter);
                     wins[i] = Convert_ToInt32(getter);
 
-                    dataGetter.TryGetValue("loses", out getter);
+                    dataGetter.TryGetValue("looses", out getter);
                     loses[i] = Convert_ToInt32(getter);
 
                     dataGetter.TryGetValue("total", out getter);

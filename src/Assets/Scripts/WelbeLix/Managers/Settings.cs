@@ -60,6 +60,7 @@ namespace WelbeLix
             else
             {
                 Destroy(gameObject);
+                return;
             }
 
             DontDestroyOnLoad(gameObject);
@@ -69,6 +70,7 @@ namespace WelbeLix
         private void Initialize()
         {
             bool isFirstRun = !PlayerPrefs.HasKey("firstRun");
+            firstRun = isFirstRun;
             PlayerPrefs.SetInt("firstRun", isFirstRun ? 1 : 0);
 
             version = Application.version;
@@ -80,7 +82,7 @@ namespace WelbeLix
             
             OneSignal.IdsAvailable((userId, pushToken) =>
             {
-                DebugConsole.Log(OneSignalId);
+                DebugConsole.Log(userId);
                 OneSignalId = userId;
             });
 
