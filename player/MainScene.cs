@@ -156,6 +156,10 @@ namespace Player
         {
             foreach (GameObject go in EngineLoop.Objects.ToList())
             {
+                if (go == null)
+                {
+                    continue;
+                }
                 foreach (Component owner in go.GetComponents<Component>())
                 {
                     if (owner == null)

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Threading;
 using Player;
 using UnityEngine;
@@ -19,9 +20,9 @@ namespace WelbeLix.Tests
         private const int Facebook = 2, Guest = 3;
 
         // A guest (or a Facebook player) who has played before: the game signs in at once and shows the main menu.
-        private static GameServer SignIn(int authType = Guest)
+        private static GameServer SignIn(int authType = Guest, string serverData = null)
         {
-            GameServer server = Game.StartServer();
+            GameServer server = Game.StartServer(serverData);
             string data = Game.NewDataPath();
             File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"ints\":{\"firstRun\":0,\"authType\":" + authType
                 + ",\"everGuest\":1,\"guest\":" + (authType == Guest ? 1 : 0) + "},\"floats\":{},\"strings\":{\"version\":\"1.0\",\"language\":\"English\"}}");
@@ -72,9 +73,9 @@ namespace WelbeLix.Tests
             return face != null && (bool)typeof(Card).GetField("interactable", Any).GetValue(face);
         }
 
-        private static GameServer StartGame(int authType = Guest)
+        private static GameServer StartGame(int authType = Guest, string serverData = null)
         {
-            GameServer server = SignIn(authType);
+            GameServer server = SignIn(authType, serverData);
             Press("toCashGamesButton");
             Assert.True(RealTime(() => Game.Shown("microGameButton"), 5));
             Game.Wait(1.5f);
@@ -146,6 +147,31 @@ namespace WelbeLix.Tests
                 Assert.Equal("8 x4", Text("them0"));
                 Assert.Equal("148", Text("us5"));
                 Assert.True(RealTime(() => Text("score0") == "148", 5));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        // The bazar's turn coming to the player with NEXT (the bot's pass names no one next, and Lilit started the
+        // bazar): the talk menu opens for the player, whose talk goes to the server.
+        [Fact]
+        public void TheBazarsTurnGivenByNextOpensTheTalkMenu()
+        {
+            string data = Game.CopyServerData();
+            string file = Path.Combine(data, "socket.json");
+            JsonNode script = JsonNode.Parse(File.ReadAllText(file));
+            JsonArray start = script["parts"]["gameStart"].AsArray();
+            start[start.Count - 1]["data"]["nextUsers"] = new JsonArray();
+            start.Add(JsonNode.Parse("{\"to\": \"room\", \"data\": {\"event\": 30, \"userId\": 1001, \"startFrom\": 2002, \"bazarState\": 1, \"timeout\": 15000}}"));
+            File.WriteAllText(file, script.ToJsonString());
+            GameServer server = StartGame(Guest, data);
+            try
+            {
+                Assert.True(RealTime(() => Game.Shown("talkMenuGameobject"), 10));
+                Press("talk2");
+                Assert.True(RealTime(() => Sent(server, "\"cardType\":2") == 1, 5));
             }
             finally
             {

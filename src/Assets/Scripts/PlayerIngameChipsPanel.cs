@@ -87,7 +87,7 @@ namespace WelbeLix
 			this.edge = edge;
 			this.exp = exp;
 			
-			float expTarget = ((float)exp + Account.points) / (float)edge;
+			float expTarget = ((float)exp + Account.points - Account.lowedge) / (float)(edge - Account.lowedge);
 
 			if (expTarget < 1)
 			{

@@ -138,7 +138,7 @@ namespace WelbeLix
 
         public void HideCloud()
         {
-            stage = 2;          
+            stage = 3;          
 
             cloudParentRect.DOLocalRotate(-startRotation, showTime)
                .SetEase(showEase).SetDelay(cloudHideDelay).SetId("cloud" + id);

@@ -206,7 +206,7 @@ namespace WelbeLix {
             }
 
                 
-            if (isBazar && startFrom == playerId)
+            if (isBazar && userId == playerId)
                 OpenTalkMenu(true);
             this.state = state;
         }
