@@ -455,7 +455,7 @@ namespace WelbeLix
                 SoundManager.instance.PlaySingle("Deal Cards");
             }
             otherCardsCounter++;
-            otherCards[24 - otherCardsCounter].EnableShadow(0);
+            otherCards[otherCards.Count - otherCardsCounter].EnableShadow(0);
         }
         private void OnDivideLastCardMoveStart()
         {

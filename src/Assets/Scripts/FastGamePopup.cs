@@ -80,6 +80,8 @@ namespace WelbeLix
 
         void OnElapsed(object sender, ElapsedEventArgs e)
         {
+            if (sender != timer)
+                return;
             timeLeft = timeLeft.Subtract(System.TimeSpan.FromMilliseconds(1000));
             if (timeLeft.TotalSeconds <= 0)
             {

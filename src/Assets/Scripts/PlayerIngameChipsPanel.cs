@@ -50,7 +50,7 @@ namespace WelbeLix
 			UpdateChips();
 
 			DOTween.To(()=>redChips, x=> redChips = x, redChips + red, 1).OnUpdate(UpdateChips);
-			DOTween.To(()=>greenChips, x=> greenChips = x, greenChips + green, 1);
+			DOTween.To(()=>greenChips, x=> greenChips = x, greenChips + green, 1).OnUpdate(UpdateChips);
 
 		}
 

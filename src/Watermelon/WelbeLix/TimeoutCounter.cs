@@ -80,7 +80,7 @@ namespace WelbeLix
         {
             DOTween.Kill("timeout" + id);
             
-            Stop = !Stop;
+            Stop = true;
 
             outerCircleImage.DOColor(outerColor, 0.1f).SetId("timeout" + id);
             innerCircleImage.DOColor(innerColor, 0.1f).SetId("timeout" + id);

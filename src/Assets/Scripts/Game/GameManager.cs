@@ -176,8 +176,8 @@ namespace WelbeLix {
                     }
                     else 
                     {
-                        user.ShowTalk(cardType);
-                        gameMenuManager.OnTalked(cardType, user.team == bottomUser.team, true);
+                        user.ShowTalk(bazarTalk.suit);
+                        gameMenuManager.OnTalked(bazarTalk.suit, user.team == bottomUser.team, true);
                     }
                 }
                 if (userId != -1)

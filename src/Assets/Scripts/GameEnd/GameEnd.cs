@@ -482,7 +482,7 @@ namespace WelbeLix
 
             StartNewGameTimer();
 
-            replayRect.DOLocalMoveY(1200, .5f).OnComplete(delegate { replayCanvas.enabled = true; }).SetId(string.Empty);
+            replayRect.DOLocalMoveY(1200, .5f).OnComplete(delegate { replayCanvas.enabled = false; }).SetId(string.Empty);
             replayCanvasGroup.DOFade(0f, fadeTime);
 
             newGameRect.DOLocalMoveY(0, .5f);

@@ -152,7 +152,7 @@ namespace WelbeLix
             fadeButton.interactable = true;
             fadeButtonImage.raycastTarget = true;
 
-            fadeButtonImage.DOFade(0.85f, 0.5f).SetId("chatPanel");
+            fadeButtonImage.DOFade(0.85f, 0.5f);
         }
 
         private void ClosePanel()
@@ -172,6 +172,7 @@ namespace WelbeLix
             darkMaskDialogueRect.DOSizeDelta(new Vector2(0, 0), 0.5f).SetEase(Ease.OutExpo).SetId("chatPanel");
             darkMaskEmojiRect.DOSizeDelta(new Vector2(0, 0), 0.5f).SetEase(Ease.OutExpo).SetId("chatPanel");
 
+            fadeButtonImage.DOKill();
             fadeButtonImage.DOFade(0.0f, 0.5f).SetId("chatPanel");
 
             state = State.closed;
@@ -195,8 +196,8 @@ namespace WelbeLix
 
         private void ShowButtons()
         {
-            dialogueButton.DOKill();
-            emojiButton.DOKill();
+            dialogueButton.GetComponent<RectTransform>().DOKill();
+            emojiButton.GetComponent<RectTransform>().DOKill();
 
             dialogueButton.interactable = true;
             emojiButton.interactable = true;
@@ -207,8 +208,8 @@ namespace WelbeLix
 
         private void HideButtons()
         {
-            dialogueButton.DOKill();
-            emojiButton.DOKill();
+            dialogueButton.GetComponent<RectTransform>().DOKill();
+            emojiButton.GetComponent<RectTransform>().DOKill();
 
             if (state != State.closed)
                 ClosePanel();

@@ -26,6 +26,7 @@ namespace WelbeLix
         /// <param name="index">Номер эмоции</param>
         public void ShowEmoji(int index)
         {
+            emojiTransform.DOKill();
             emojiTransform.localScale = Vector3.zero;
             emojiImage.sprite = Emojies.GetEmoji(index);
             emojiTransform.DOScale(1.233776f, 0.4f).SetEase(Ease.OutBack);
