@@ -50,7 +50,7 @@ namespace WelbeLix
 			UpdateChips();
 
 			DOTween.To(()=>redChips, x=> redChips = x, redChips + red, 1).OnUpdate(UpdateChips);
-			DOTween.To(()=>greenChips, x=> greenChips = x, greenChips + green, 1);
+			DOTween.To(()=>greenChips, x=> greenChips = x, greenChips + green, 1).OnUpdate(UpdateChips);
 
 		}
 
@@ -87,7 +87,7 @@ namespace WelbeLix
 			this.edge = edge;
 			this.exp = exp;
 			
-			float expTarget = ((float)exp + Account.points) / (float)edge;
+			float expTarget = ((float)exp + Account.points - Account.lowedge) / (float)(edge - Account.lowedge);
 
 			if (expTarget < 1)
 			{
