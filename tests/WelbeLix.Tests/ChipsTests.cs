@@ -64,13 +64,7 @@ namespace WelbeLix.Tests
             for (int spin = 0; spin < 2; spin++)
             {
                 Assert.True(Step(() => Game.Shown("wheelMenuButton")));
-                Assert.True(Commands.Click("wheelMenuButton"));
-                Assert.True(Step(() => Game.Shown("SpinBtnAnim")));
-                Assert.True(Commands.Click("SpinBtnAnim"));
-                Step(() => false, 1f);
-                Assert.True(Commands.Click("StopBtnAnim"));
-                Assert.True(Step(() => Game.Shown("getReward"), 15f));
-                Assert.True(Commands.Click("getReward"));
+                SpinTheWheelAndCollect();
                 Assert.True(Step(() => Game.Shown("discount_rect")));
                 Assert.Equal(Vector3.one, Find<RectTransform>("discount_rect").localScale);
                 Assert.Equal("x2", Label("text", "discount_rect"));
@@ -209,13 +203,7 @@ namespace WelbeLix.Tests
             Assert.True(Commands.Click("collectButton"));
             Assert.True(Step(() => Red() == "4200", 10f));
 
-            Assert.True(Commands.Click("wheelMenuButton"));
-            Assert.True(Step(() => Game.Shown("SpinBtnAnim")));
-            Assert.True(Commands.Click("SpinBtnAnim"));
-            Step(() => false, 1f);
-            Assert.True(Commands.Click("StopBtnAnim"));
-            Assert.True(Step(() => Game.Shown("getReward"), 15f));
-            Assert.True(Commands.Click("getReward"));
+            SpinTheWheelAndCollect();
             Assert.True(Step(() => Count("/api/getGameConfig") == 2));
             Step(() => false, 4f);
 
@@ -390,6 +378,18 @@ namespace WelbeLix.Tests
             Assert.True(Commands.Click("guest2YesButton"));
             Assert.True(Step(() => Red() == "3200" && !Game.Shown("LoginLoading") && Requested("/api/getGameConfig"), 20f));
             Step(() => false, 1f);
+        }
+
+        // The wheel from the menu: spun, stopped, and its reward collected.
+        private static void SpinTheWheelAndCollect()
+        {
+            Assert.True(Commands.Click("wheelMenuButton"));
+            Assert.True(Step(() => Game.Shown("SpinBtnAnim")));
+            Assert.True(Commands.Click("SpinBtnAnim"));
+            Step(() => false, 1f);
+            Assert.True(Commands.Click("StopBtnAnim"));
+            Assert.True(Step(() => Game.Shown("getReward"), 15f));
+            Assert.True(Commands.Click("getReward"));
         }
 
         // Steps frames in real time (the server's answers take real time) until done, at most seconds.
