@@ -118,6 +118,7 @@ namespace WelbeLix
                 yield return www;
                 if (!string.IsNullOrEmpty(www.error))
                 {
+                    www.Dispose();
                     yield break;
                 }
                 //Конвертируем в PNG
@@ -127,6 +128,7 @@ namespace WelbeLix
                 bw.Write(bytes);
                 file.Close();
                 currentGift.SetImage(Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0)));
+                www.Dispose();
             }
             else
             {

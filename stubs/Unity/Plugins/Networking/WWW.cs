@@ -6,7 +6,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         private readonly HttpCall call;
         private Texture2D loadedTexture;
@@ -43,6 +43,11 @@ namespace UnityEngine
                 }
                 return loadedTexture;
             }
+        }
+
+        // The answer is held in managed memory: there is nothing else to release.
+        public void Dispose()
+        {
         }
     }
 }
