@@ -43,7 +43,7 @@ namespace WelbeLix
             if (OnLanguageChange == null)
                 return;
 
-            // One failing label (e.g. left behind by an unloaded scene) must not keep the others untranslated.
+            // One failing label must not keep the others untranslated.
             foreach (Action handler in OnLanguageChange.GetInvocationList())
             {
                 try
