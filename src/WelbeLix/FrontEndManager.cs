@@ -343,14 +343,14 @@ namespace WelbeLix
                     avatar = json.GetField("avatar").str;
                     if (avatar != string.Empty)
                     {
-                        WWW www2 = new WWW(avatar);
-                        yield return www2;
-                        if (www2.error == null && avatar.Substring(avatar.Length - 3, 3) != "gif")
+                        WWW avatarWww = new WWW(avatar);
+                        yield return avatarWww;
+                        if (avatarWww.error == null && avatar.Substring(avatar.Length - 3, 3) != "gif")
                         {
                             Dispatcher.Current.BeginInvoke(() =>
                             {
                                 if (onUserInfo2 != null)
-                                    onUserInfo2(username, _playerId, Sprite.Create(www2.texture, new Rect(0, 0, www2.texture.width, www2.texture.height), new Vector2(0, 0)));
+                                    onUserInfo2(username, _playerId, Sprite.Create(avatarWww.texture, new Rect(0, 0, avatarWww.texture.width, avatarWww.texture.height), new Vector2(0, 0)));
                             });
                         }
                         else
@@ -697,8 +697,8 @@ namespace WelbeLix
                 Dictionary<String, System.Object> bazarFinish = (Dictionary<string, object>)getter;
                 int suit = 0;
                 int user = 0;
-                int isContra2 = 0;
-                int isRecontra2 = 0;
+                int contraUser = 0;
+                int recontraUser = 0;
 
                 bazarFinish.TryGetValue("userId", out getter);
                 if (getter != null)
@@ -716,7 +716,7 @@ namespace WelbeLix
                         ((Dictionary<string, object>)getter).TryGetValue("userId", out getter);
                     }
                     if (getter != null)
-                        isContra2 = Convert_ToInt32(getter);
+                        contraUser = Convert_ToInt32(getter);
                 }
 
                 bazarFinish.TryGetValue("isRecontra", out getter);
@@ -727,10 +727,10 @@ namespace WelbeLix
                         ((Dictionary<string, object>)getter).TryGetValue("userId", out getter);
                     }
                     if (getter != null)
-                        isRecontra2 = Convert_ToInt32(getter);
+                        recontraUser = Convert_ToInt32(getter);
                 }
 
-                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.FirstPlay(user, suit, isContra2, isRecontra2); });
+                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.FirstPlay(user, suit, contraUser, recontraUser); });
                 
             }
         }
@@ -768,12 +768,12 @@ namespace WelbeLix
         {
             System.Object getter = null;
             dict.TryGetValue("cards", out getter);
-            List<System.Object> Objects = (List<System.Object>)getter;       
+            List<System.Object> cards = (List<System.Object>)getter;       
 
             dict.TryGetValue("lastCardsIndexes", out getter);
             List<System.Object> lastIndices = (List<System.Object>)getter;
 
-            Dispatcher.Current.BeginInvoke(() => { GameManager.instance.CardsForPlayer(Objects, lastIndices, true, true); });
+            Dispatcher.Current.BeginInvoke(() => { GameManager.instance.CardsForPlayer(cards, lastIndices, true, true); });
 
         }
 
@@ -1124,31 +1124,31 @@ namespace WelbeLix
             if (getter != null)
             {
                 Dictionary<string, object> hand = (Dictionary<string, object>)getter;
-                int winnerUser2 = 0;
-                int startFrom2 = 0;
+                int winnerUser = 0;
+                int startFrom = 0;
 
                 hand.TryGetValue("cards", out getter);
                 List<System.Object> handCards = (List<System.Object>)getter;
-                int[] cardNumber2 = new int[handCards.Count];
-                int[] cardType2 = new int[handCards.Count];
+                int[] handCardNumbers = new int[handCards.Count];
+                int[] handCardTypes = new int[handCards.Count];
                 int handCardType = 0;
                 int handCardNumber = 0;
                 for (int i = 0; i < handCards.Count; i++)
                 {
                     CardDeserializer.GetNumbers(handCards[i].ToString(), ref handCardType, ref handCardNumber);
-                    cardType2[i] = handCardType;
-                    cardNumber2[i] = handCardNumber;
+                    handCardTypes[i] = handCardType;
+                    handCardNumbers[i] = handCardNumber;
                 }
 
                 hand.TryGetValue("winnerUser", out getter);
                 if (getter != null)
-                    winnerUser2 = Convert_ToInt32(getter);
+                    winnerUser = Convert_ToInt32(getter);
 
                 hand.TryGetValue("startFrom", out getter);
                 if (getter != null)
-                    startFrom2 = Convert_ToInt32(getter);
+                    startFrom = Convert_ToInt32(getter);
 
-                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.LastHandCards(cardType2, cardNumber2, winnerUser2, startFrom2); });
+                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.LastHandCards(handCardTypes, handCardNumbers, winnerUser, startFrom); });
             }
         }
 
@@ -1409,7 +1409,7 @@ namespace WelbeLix
                 });
 
                 data.TryGetValue("cards", out getter);
-                List<System.Object> Objects = (List<System.Object>)getter;
+                List<System.Object> cards = (List<System.Object>)getter;
 
                 dict.TryGetValue("lastCardsIndexes", out getter);
                 List<System.Object> lastIndices = (List<System.Object>)getter;
@@ -1419,7 +1419,7 @@ namespace WelbeLix
                 if (getter != null)
                     bazarState = Convert_ToInt32(getter);
 
-                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.CardsForPlayer(Objects, lastIndices, false, bazarState != -1); });
+                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.CardsForPlayer(cards, lastIndices, false, bazarState != -1); });
 
                 List<System.Object> currentHand = new List<System.Object>();
                 int handStartFrom = 0;
@@ -1655,49 +1655,49 @@ namespace WelbeLix
                         winnerTeam = Convert_ToInt32(getter);
 
 
-                    Dictionary<string, object> getter2 = new Dictionary<string, object>();
+                    Dictionary<string, object> infoGetter = new Dictionary<string, object>();
 
                     dict.TryGetValue("usersInfo", out getter);
                     if (getter != null)
-                        getter2 = (Dictionary<string, object>)getter;
+                        infoGetter = (Dictionary<string, object>)getter;
 
-                    getter2.TryGetValue("usersInfo", out getter);
+                    infoGetter.TryGetValue("usersInfo", out getter);
                     if (getter != null)
-                        getter2 = (Dictionary<string, object>)getter;
+                        infoGetter = (Dictionary<string, object>)getter;
 
-                    getter2.TryGetValue(_playerId.ToString(), out getter);
+                    infoGetter.TryGetValue(_playerId.ToString(), out getter);
                     if (getter != null)
-                        getter2 = (Dictionary<string, object>)getter;
+                        infoGetter = (Dictionary<string, object>)getter;
 
-                    getter2.TryGetValue("gainedPoints", out getter);
+                    infoGetter.TryGetValue("gainedPoints", out getter);
                     if (getter != null)
                         exp = Convert_ToInt32(getter);
 
-                    getter2.TryGetValue("bestScore", out getter);
+                    infoGetter.TryGetValue("bestScore", out getter);
                     if (getter != null)
                         bestScore = Convert_ToInt32(getter);
 
-                    getter2.TryGetValue("red", out getter);
+                    infoGetter.TryGetValue("red", out getter);
                     if (getter != null)
                         currentRedChips = Convert_ToInt32(getter);
 
-                    getter2.TryGetValue("green", out getter);
+                    infoGetter.TryGetValue("green", out getter);
                     if (getter != null)
                         currentGreenChips = Convert_ToInt32(getter);
 
-                    getter2.TryGetValue("edge", out getter);
+                    infoGetter.TryGetValue("edge", out getter);
                     if (getter != null)
                         edge = Convert_ToInt32(getter);
 
-                    getter2.TryGetValue("chipsInfo", out getter);
+                    infoGetter.TryGetValue("chipsInfo", out getter);
                     if (getter != null)
-                        getter2 = (Dictionary<string, object>)getter;
+                        infoGetter = (Dictionary<string, object>)getter;
 
-                    getter2.TryGetValue("red", out getter);
+                    infoGetter.TryGetValue("red", out getter);
                     if (getter != null)
                         redChips = Convert_ToInt32(getter);
 
-                    getter2.TryGetValue("green", out getter);
+                    infoGetter.TryGetValue("green", out getter);
                     if (getter != null)
                         greenChips = Convert_ToInt32(getter);
 
@@ -1709,9 +1709,9 @@ namespace WelbeLix
 
                     dict.TryGetValue("usersInfo", out getter);
                     if (getter != null)
-                        getter2 = (Dictionary<string, object>)getter;
+                        infoGetter = (Dictionary<string, object>)getter;
 
-                    getter2.TryGetValue("tournamentResult", out getter);
+                    infoGetter.TryGetValue("tournamentResult", out getter);
                     if(getter != null)
                     {
                         isTournament = true;
@@ -1831,27 +1831,27 @@ namespace WelbeLix
 
             dict.TryGetValue("cases", out getter);
 
-            Dictionary<string, object> getter3;
-            Dictionary<string, object> getter4;
+            Dictionary<string, object> scoreGetter;
+            Dictionary<string, object> teamCaseGetter;
 
-            System.Object getter5;
+            System.Object subGetter;
 
             if (getter != null)
             {
-                getter3 = (Dictionary<string, object>)getter;
-                getter3.TryGetValue(_playerTeam.ToString(), out getter5);
+                scoreGetter = (Dictionary<string, object>)getter;
+                scoreGetter.TryGetValue(_playerTeam.ToString(), out subGetter);
 
-                if(getter5 != null)
+                if(subGetter != null)
                 {
-                    getter4 = (Dictionary<string, object>)getter5;
+                    teamCaseGetter = (Dictionary<string, object>)subGetter;
 
-                    getter4.TryGetValue("case", out getter5);
-                    if (getter5 != null)
-                        flagCase = getter5.ToString();
+                    teamCaseGetter.TryGetValue("case", out subGetter);
+                    if (subGetter != null)
+                        flagCase = subGetter.ToString();
 
-                    getter4.TryGetValue("ribbon", out getter5);
-                    if (getter5 != null)
-                        flagColor = getter5.ToString();
+                    teamCaseGetter.TryGetValue("ribbon", out subGetter);
+                    if (subGetter != null)
+                        flagColor = subGetter.ToString();
                 }                
             }
 
@@ -1868,18 +1868,18 @@ namespace WelbeLix
             dict.TryGetValue("multiplyFactors", out getter);
             if(getter != null)
             {
-                Dictionary<string, object> getter6 = (Dictionary<string, object>)getter;
-                getter6.TryGetValue("orderX2", out getter5);
+                Dictionary<string, object> multiplyFactorsGetter = (Dictionary<string, object>)getter;
+                multiplyFactorsGetter.TryGetValue("orderX2", out subGetter);
                 if (getter != null)
-                    orderX2 = Convert_ToBoolean(getter5);
+                    orderX2 = Convert_ToBoolean(subGetter);
 
-                getter6.TryGetValue("contraX2", out getter5);
+                multiplyFactorsGetter.TryGetValue("contraX2", out subGetter);
                 if (getter != null)
-                    contraX2 = Convert_ToBoolean(getter5);
+                    contraX2 = Convert_ToBoolean(subGetter);
 
-                getter6.TryGetValue("contraX4", out getter5);
+                multiplyFactorsGetter.TryGetValue("contraX4", out subGetter);
                 if (getter != null)
-                    contraX4 = Convert_ToBoolean(getter5);
+                    contraX4 = Convert_ToBoolean(subGetter);
             }
 
             if (contractTeam != _playerTeam)
@@ -1915,8 +1915,8 @@ namespace WelbeLix
                 extraScoreList = (List<System.Object>)(extraScoreList[_playerTeam]);
                 for (int i = 0; i < extraScoreList.Count; i++)
                 {
-                    getter3 = (Dictionary<string, object>)extraScoreList[i];
-                    getter3.TryGetValue("type", out getter);
+                    scoreGetter = (Dictionary<string, object>)extraScoreList[i];
+                    scoreGetter.TryGetValue("type", out getter);
 
                     if (getter != null)
                     {
@@ -1927,7 +1927,7 @@ namespace WelbeLix
                             tmp = scoreMultiple1;
                             tmp[index] = ++tmp[index];
 
-                            getter3.TryGetValue("value", out getter);
+                            scoreGetter.TryGetValue("value", out getter);
                             if(getter != null)
                             {
                                 tmp = scoreValue1;
@@ -1936,7 +1936,7 @@ namespace WelbeLix
                         }
                         else
                         {
-                            getter3.TryGetValue("value", out getter);
+                            scoreGetter.TryGetValue("value", out getter);
                             if(getter != null)
                                 scoreValue1.Add(Convert_ToInt32(getter));
                             
@@ -1954,8 +1954,8 @@ namespace WelbeLix
                 extraScoreList = (List<System.Object>)(extraScoreList[opponentTeam]);
                 for (int i = 0; i < extraScoreList.Count; i++)
                 {
-                    getter3 = (Dictionary<string, object>)extraScoreList[i];
-                    getter3.TryGetValue("type", out getter);
+                    scoreGetter = (Dictionary<string, object>)extraScoreList[i];
+                    scoreGetter.TryGetValue("type", out getter);
 
                     if (getter != null)
                     {
@@ -1966,7 +1966,7 @@ namespace WelbeLix
                             tmp = scoreMultiple2;
                             tmp[index] = ++tmp[index];
 
-                            getter3.TryGetValue("value", out getter);
+                            scoreGetter.TryGetValue("value", out getter);
                             if(getter != null)
                             {
                                 tmp = scoreValue2;
@@ -1975,7 +1975,7 @@ namespace WelbeLix
                         }
                         else
                         {
-                            getter3.TryGetValue("value", out getter);
+                            scoreGetter.TryGetValue("value", out getter);
                             if(getter !=null)
                                 scoreValue2.Add(Convert_ToInt32(getter));
 
@@ -2356,33 +2356,33 @@ namespace WelbeLix
 
         public void sendEmoji(int emojiId)
         {
-            var qwerty = new Dictionary<string, System.Object>()
+            var data = new Dictionary<string, System.Object>()
             {
                 { "event", (long)EventType.EMOJI_SEND },
                 { "emojiId", emojiId }
             };
-            qwerty.Add("chat", false);
+            data.Add("chat", false);
 
             if (channel_game_server != null)
-                channel_game_server.publish(qwerty);
+                channel_game_server.publish(data);
         }
 
         public void sendDialogue(int dialogueId)
         {
-            var qwerty = new Dictionary<string, System.Object>()
+            var data = new Dictionary<string, System.Object>()
             {
                 { "event", (long)EventType.EMOJI_SEND },
                 { "emojiId", dialogueId }
             };
-            qwerty.Add("chat", true);
+            data.Add("chat", true);
 
             if (channel_game_server != null)
-                channel_game_server.publish(qwerty);
+                channel_game_server.publish(data);
         }
 
         public void sendGift(int giftIndex, int receiverId)
         {
-            var qwerty = new Dictionary<string, System.Object>()
+            var data = new Dictionary<string, System.Object>()
             {
                 {"event", (long)EventType.GIFT_SEND },
                 {"giftId", giftIndex },
@@ -2390,7 +2390,7 @@ namespace WelbeLix
             };
 
             if (channel_game_server != null)
-                channel_game_server.publish(qwerty);
+                channel_game_server.publish(data);
         }
         #endregion
 
