@@ -3006,7 +3006,7 @@ namespace WelbeLix
             else
             {
                 JSONObject json = new JSONObject(www.text);
-                if (json.HasField("error") && json.GetField("error").b && json.HasField("code") && json.GetField("code").i == (long)404)
+                if (json.HasField("error") && json.GetField("error").b && json.HasField("code") && json.GetField("code").i == 404)
                     yield break; //Если игрок не найден, то выводим 0
                 post_getTournamentGetUser();
             }
