@@ -729,7 +729,7 @@ namespace WelbeLix
             GetAllInfo();
         }
 
-		private void event_allow_play(bool allowPlay, string roomType, int eror)
+		private void event_allow_play(bool allowPlay, string roomType, int error)
 		{
 			if (allowPlay)
 			{
@@ -762,9 +762,9 @@ namespace WelbeLix
 			else
 			{
 				PopUps.SetWaitingScreen(false, 0, false);
-				if (eror == 1 || eror == 0 && !allowPlay)
+				if (error == 1 || error == 0 && !allowPlay)
 					PopUps.NotEnoughChips();
-				else if(eror == -2)
+				else if(error == -2)
 					PopUps.Maintenance();
 			}
 		}
@@ -1103,8 +1103,8 @@ namespace WelbeLix
 
             JSONObject freeChips = json.GetField("freeChips");
 
-            int selfEnd = 0;
-            int videoWatchEnd = 0;
+            int inviteChips = 0;
+            int videoChips = 0;
             
             foreach (JSONObject freeChip in freeChips.list)
             {
@@ -1114,17 +1114,17 @@ namespace WelbeLix
                 switch (type)
                 {
                     case "watch":
-                        videoWatchEnd = Convert.ToInt32(freeChip.GetField("amount").ToString());
+                        videoChips = Convert.ToInt32(freeChip.GetField("amount").ToString());
                         int videoLimit = Convert.ToInt32(freeChip.GetField("waitForVideo").ToString());
                         AdsManager.waitForVideo = videoLimit;
                         break;
                     case "invite":
-                        selfEnd = Convert.ToInt32(freeChip.GetField("amount").ToString());
+                        inviteChips = Convert.ToInt32(freeChip.GetField("amount").ToString());
                         break;
                 }
             }
 			
-            FreeChipsMenu.instance.SetChips(videoWatchEnd, selfEnd);
+            FreeChipsMenu.instance.SetChips(videoChips, inviteChips);
         }
 
         private void event_check_levelup(JSONObject json)
@@ -1133,7 +1133,7 @@ namespace WelbeLix
 			int levelUpsCount = levelUps.Count;
 
 			int sumRed = 0;
-            int sumWheel = 0;
+            int sumGreen = 0;
             int sumYellow = 0;
 
 			string[] lvlIDs = new string[levelUpsCount];
@@ -1152,7 +1152,7 @@ namespace WelbeLix
                             break;
                         
                         case "\"green\"":
-                            sumWheel += Convert.ToInt32(prizes[j].GetField("amount").ToString());
+                            sumGreen += Convert.ToInt32(prizes[j].GetField("amount").ToString());
                             break;
 
                         case "\"yellow\"":
@@ -1162,7 +1162,7 @@ namespace WelbeLix
                 }
 			}
 			
-			PopUps.LevelUp(lvlIDs, sumRed, sumWheel, sumYellow);
+			PopUps.LevelUp(lvlIDs, sumRed, sumGreen, sumYellow);
 		}
 
         private void event_game_continue()
