@@ -194,12 +194,12 @@ namespace WelbeLix {
 
 			tournamentGameList.Open(name, endDate, userScores[currentIndex], userPositions[currentIndex], userRewards[currentIndex]);
 
-			List<JSONObject> rwObj = listJson[currentIndex].GetField("rewards").list;
+			List<JSONObject> rewardsJson = listJson[currentIndex].GetField("rewards").list;
 
-			string[] rewardList = new string[rwObj.Count];
+			string[] rewardList = new string[rewardsJson.Count];
 
-			for (int i = 0; i < rwObj.Count; i++) {
-				rewardList[i] = rwObj[i].ToString();
+			for (int i = 0; i < rewardsJson.Count; i++) {
+				rewardList[i] = rewardsJson[i].ToString();
 			}
 
 			Reward_Manager.instance.InitScroller(rewardList);
@@ -222,7 +222,7 @@ namespace WelbeLix {
 			string[] capScores = new string[0];
 			string[] marsScores = new string[0];
 			string[] winScores = new string[0];
-			string[] gameCounts = new string[0];
+			string[] gamePoints = new string[0];
 			string[] totalScores = new string[0];
 
 
@@ -230,19 +230,19 @@ namespace WelbeLix {
 			for (int i = 0; i < joinedToursListJson.Count; i++) {
 				if(joinedToursListJson[i].GetField("_id").ToString() == "\"" + currentId + "\"") {
 
-					List<JSONObject> tours = tourScoresListJson[i].GetField("scores").list;
+					List<JSONObject> gameScores = tourScoresListJson[i].GetField("scores").list;
 
-					capCounts = new string[tours.Count];
-					scores = new string[tours.Count];
-					capScores = new string[tours.Count];
-					marsScores = new string[tours.Count];
-					winScores = new string[tours.Count];
-					gameCounts = new string[tours.Count];
-					totalScores = new string[tours.Count];
+					capCounts = new string[gameScores.Count];
+					scores = new string[gameScores.Count];
+					capScores = new string[gameScores.Count];
+					marsScores = new string[gameScores.Count];
+					winScores = new string[gameScores.Count];
+					gamePoints = new string[gameScores.Count];
+					totalScores = new string[gameScores.Count];
 
-					for (int u = 0; u < tours.Count; u++) {
-						gameCounts[u] = tours[u].GetField("score").ToString();
-						List<JSONObject> dataList = tours[u].GetField("info").list;
+					for (int u = 0; u < gameScores.Count; u++) {
+						gamePoints[u] = gameScores[u].GetField("score").ToString();
+						List<JSONObject> dataList = gameScores[u].GetField("info").list;
 						for (int o = 0; o < dataList.Count; o++) {
 
 							string type = dataList[o].GetField("type").ToString().Remove(0,1);
@@ -300,7 +300,7 @@ namespace WelbeLix {
 				}
 			}
 
-			Status_Scroller.instance.Init(scores, winScores, capScores, marsScores, capCounts, totalScores, gameCounts, gameCount);
+			Status_Scroller.instance.Init(scores, winScores, capScores, marsScores, capCounts, totalScores, gamePoints, gameCount);
 		}
 
 
@@ -354,12 +354,12 @@ namespace WelbeLix {
 				gameCounts[i] = Convert.ToInt32(json.list[i].GetField("gameCount").ToString());
 			}
 
-			List<JSONObject> rwObj = listJson[currentIndex].GetField("rewards").list;
+			List<JSONObject> rewardsJson = listJson[currentIndex].GetField("rewards").list;
 
-			string[] rewardList = new string[rwObj.Count];
+			string[] rewardList = new string[rewardsJson.Count];
 
-			for (int i = 0; i < rwObj.Count; i++) {
-				rewardList[i] = rwObj[i].ToString();
+			for (int i = 0; i < rewardsJson.Count; i++) {
+				rewardList[i] = rewardsJson[i].ToString();
 			}
 
 			Position_Manager.instance.InitScroller(names, scores, gameCounts, rewardList, gameCount);
