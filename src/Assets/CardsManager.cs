@@ -268,7 +268,7 @@ namespace WelbeLix
         private void SetLeftoverCardsReconnect()
         {
             Vector3 initialDivideStartPosition = cardsDivideStartPositionRect.localPosition;
-            Vector3 initialDivideStartPosition2 = new Vector3(initialDivideStartPosition.x, 1500, 0);
+            Vector3 aboveDivideStartPosition = new Vector3(initialDivideStartPosition.x, 1500, 0);
 
             otherCardRects = new List<RectTransform>();
             otherCards = new List<Card>();
@@ -320,7 +320,7 @@ namespace WelbeLix
         private void GiveCardsToUsers()
         {
             Vector3 initialDivideStartPosition = cardsDivideStartPositionRect.localPosition;
-            Vector3 initialDivideStartPosition2 = new Vector3(initialDivideStartPosition.x, 1500, 0);
+            Vector3 aboveDivideStartPosition = new Vector3(initialDivideStartPosition.x, 1500, 0);
             RectTransform card;
 
             float startDelay = 1f;
@@ -348,7 +348,7 @@ namespace WelbeLix
                     card.DOKill();
                     card.localScale = cardsStartSizeVector;
                     card.localEulerAngles = new Vector3(0, 0, 12);
-                    card.localPosition = initialDivideStartPosition2;
+                    card.localPosition = aboveDivideStartPosition;
                     card.DOLocalMove(initialDivideStartPosition, startDelay);
                 }
             }
@@ -357,31 +357,31 @@ namespace WelbeLix
 
             int lastIndex = otherCardRects.Count - 1;
             otherCardsCounter = 0;
-            int i2 = 0;
+            int cardInHand = 0;
             for (int i = 4; i >= 0; i--)
             {
-                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(i) * 45, -100 - cardsDivideAnimationCurve.Evaluate(i) * 33, 0), 0.4f).SetDelay(startDelay + i2 * 0.1f).OnStart(OnDivideCardMoveStart).SetEase(Ease.OutExpo);
-                otherCardRects.Last().DOLocalMove(new Vector3(1500, 0, 0), 0.4f).SetDelay(startDelay + 0.3f + 0.4f + i2 * 0.01f);
+                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(i) * 45, -100 - cardsDivideAnimationCurve.Evaluate(i) * 33, 0), 0.4f).SetDelay(startDelay + cardInHand * 0.1f).OnStart(OnDivideCardMoveStart).SetEase(Ease.OutExpo);
+                otherCardRects.Last().DOLocalMove(new Vector3(1500, 0, 0), 0.4f).SetDelay(startDelay + 0.3f + 0.4f + cardInHand * 0.01f);
                 otherCardRects.RemoveAt(otherCardRects.Count - 1);
-                i2++;
+                cardInHand++;
             }
             startDelay += 0.5f;
-            i2 = 0;
+            cardInHand = 0;
             for (int i = 5; i < 10; i++)
             {
-                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(4 - i2) * 45, -100 - cardsDivideAnimationCurve.Evaluate(4 - i2) * 33, 0), 0.4f).SetDelay(startDelay + i * 0.1f).OnStart(OnDivideCardMoveStart).SetEase(Ease.OutExpo);
+                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(4 - cardInHand) * 45, -100 - cardsDivideAnimationCurve.Evaluate(4 - cardInHand) * 33, 0), 0.4f).SetDelay(startDelay + i * 0.1f).OnStart(OnDivideCardMoveStart).SetEase(Ease.OutExpo);
                 otherCardRects.Last().DOLocalMove(new Vector3(0, 1500, 0), 0.4f).SetDelay(startDelay + 0.8f + 0.4f + i * 0.01f);
                 otherCardRects.RemoveAt(otherCardRects.Count - 1);
-                i2++;
+                cardInHand++;
             }
             startDelay += 0.5f;
-            i2 = 0;
+            cardInHand = 0;
             for (int i = 10; i < 15; i++)
             {
-                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(4 - i2) * 45, -100 - cardsDivideAnimationCurve.Evaluate(4 - i2) * 33, 0), 0.4f).SetDelay(startDelay + i * 0.1f).OnStart(OnDivideCardMoveStart).SetEase(Ease.OutExpo);
+                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(4 - cardInHand) * 45, -100 - cardsDivideAnimationCurve.Evaluate(4 - cardInHand) * 33, 0), 0.4f).SetDelay(startDelay + i * 0.1f).OnStart(OnDivideCardMoveStart).SetEase(Ease.OutExpo);
                 otherCardRects.Last().DOLocalMove(new Vector3(-1500, 0, 0), 0.4f).SetDelay(startDelay + 1.3000001f + 0.4f + i * 0.01f);
                 otherCardRects.RemoveAt(otherCardRects.Count - 1);
-                i2++;
+                cardInHand++;
             }
             startDelay += 0.5f;
             for (int i = 0; i < playerCardRects.Count - 1; i++)
@@ -393,7 +393,7 @@ namespace WelbeLix
         private void GiveLastCardsToUsers(List<RectTransform> lastCardRects)
         {
             Vector3 initialDivideStartPosition = cardsDivideStartPositionRect.localPosition;
-            Vector3 initialDivideStartPosition2 = new Vector3(initialDivideStartPosition.x, 1500, 0);
+            Vector3 aboveDivideStartPosition = new Vector3(initialDivideStartPosition.x, 1500, 0);
 
             float startDelay = 1f;
             for (int i = 0; i < playerCardRects.Count; i++)
@@ -402,31 +402,31 @@ namespace WelbeLix
             }
             int lastIndex = otherCardRects.Count - 1;
             otherCardsCounter = 3;
-            int i2 = 0;
-            for (int i2i = 15; i2i < 18; i2i++)
+            int cardInHand = 0;
+            for (int dealIndex = 15; dealIndex < 18; dealIndex++)
             {
-                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(2 - i2) * 45, -100 - cardsDivideAnimationCurve.Evaluate(2 - i2) * 33, 0), 0.4f).SetDelay(startDelay + (i2i - 15) * 0.1f).OnStart(OnDivideLastCardMoveStart).SetEase(Ease.OutExpo);
-                otherCardRects.Last().DOLocalMove(new Vector3(1500, 0, 0), 0.4f).SetDelay(startDelay + 0.1f + 0.4f + (i2i - 15) * 0.01f);
+                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(2 - cardInHand) * 45, -100 - cardsDivideAnimationCurve.Evaluate(2 - cardInHand) * 33, 0), 0.4f).SetDelay(startDelay + (dealIndex - 15) * 0.1f).OnStart(OnDivideLastCardMoveStart).SetEase(Ease.OutExpo);
+                otherCardRects.Last().DOLocalMove(new Vector3(1500, 0, 0), 0.4f).SetDelay(startDelay + 0.1f + 0.4f + (dealIndex - 15) * 0.01f);
                 otherCardRects.RemoveAt(otherCardRects.Count - 1);
-                i2++;
+                cardInHand++;
             }
             startDelay += 0.1f;
-            i2 = 0;
-            for (int i2i = 18; i2i < 21; i2i++)
+            cardInHand = 0;
+            for (int dealIndex = 18; dealIndex < 21; dealIndex++)
             {
-                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(2 - i2) * 45, -100 - cardsDivideAnimationCurve.Evaluate(2 - i2) * 33, 0), 0.4f).SetDelay(startDelay + (i2i - 15) * 0.1f).OnStart(OnDivideLastCardMoveStart).SetEase(Ease.OutExpo);
-                otherCardRects.Last().DOLocalMove(new Vector3(0, 1500, 0), 0.4f).SetDelay(startDelay + .4f + 0.4f + (i2i - 15) * 0.01f);
+                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(2 - cardInHand) * 45, -100 - cardsDivideAnimationCurve.Evaluate(2 - cardInHand) * 33, 0), 0.4f).SetDelay(startDelay + (dealIndex - 15) * 0.1f).OnStart(OnDivideLastCardMoveStart).SetEase(Ease.OutExpo);
+                otherCardRects.Last().DOLocalMove(new Vector3(0, 1500, 0), 0.4f).SetDelay(startDelay + .4f + 0.4f + (dealIndex - 15) * 0.01f);
                 otherCardRects.RemoveAt(otherCardRects.Count - 1);
-                i2++;
+                cardInHand++;
             }
             startDelay += 0.1f;
-            i2 = 0;
-            for (int i2i = 21; i2i < 24; i2i++)
+            cardInHand = 0;
+            for (int dealIndex = 21; dealIndex < 24; dealIndex++)
             {
-                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(2 - i2) * 45, -100 - cardsDivideAnimationCurve.Evaluate(2 - i2) * 33, 0), 0.4f).SetDelay(startDelay + (i2i - 15) * 0.1f).OnStart(OnDivideLastCardMoveStart).SetEase(Ease.OutExpo);
-                otherCardRects.Last().DOLocalMove(new Vector3(-1500, 0, 0), 0.4f).SetDelay(startDelay + .7f + 0.4f + (i2i - 15) * 0.01f);
+                otherCardRects.Last().DOLocalMove(initialDivideStartPosition + new Vector3(120 + cardsDivideAnimationCurve.Evaluate(2 - cardInHand) * 45, -100 - cardsDivideAnimationCurve.Evaluate(2 - cardInHand) * 33, 0), 0.4f).SetDelay(startDelay + (dealIndex - 15) * 0.1f).OnStart(OnDivideLastCardMoveStart).SetEase(Ease.OutExpo);
+                otherCardRects.Last().DOLocalMove(new Vector3(-1500, 0, 0), 0.4f).SetDelay(startDelay + .7f + 0.4f + (dealIndex - 15) * 0.01f);
                 otherCardRects.RemoveAt(otherCardRects.Count - 1);
-                i2++;
+                cardInHand++;
             }
             startDelay += 0.1f;
             for (int i = 0; i < 3; i++)
@@ -528,8 +528,8 @@ namespace WelbeLix
         }
         private Vector3 GetPointInCircle(float radius, float angle)
         {
-            float f = angle * Mathf.Deg2Rad;
-            Vector3 point = new Vector3(Mathf.Sin(f), Mathf.Cos(f), 0);
+            float radians = angle * Mathf.Deg2Rad;
+            Vector3 point = new Vector3(Mathf.Sin(radians), Mathf.Cos(radians), 0);
             return playerCardsPositionTransform.transform.localPosition + point * radius;
         }
         public void CollectCards(Vector3 to)
