@@ -313,7 +313,7 @@ namespace WelbeLix
                 cards[cardType][cardNumber].SetBackImage(true);
                 cards[cardType][cardNumber].DisableShadows();
                 cards[cardType][cardNumber].SetInteractable(false);
-                lastCardRects.Add(cardRects[System.Convert.ToInt32(cardType)][System.Convert.ToInt32(cardNumber)]);
+                lastCardRects.Add(cardRects[cardType][cardNumber]);
             }
             GiveLastCardsToUsers(lastCardRects);
         }
