@@ -418,19 +418,19 @@ namespace WelbeLix {
         }
         public void LastHandCards(int[] cardType, int[] cardNumber, int winnerUser, int startFrom)
         {
-            int index1, index2;
+            int lastType, lastNumber;
             int winCardIndex = getUserIndexById(winnerUser);
             getUserById(winnerUser).CollectCards();
             for (int k = 0; k < startFrom; ++k)
             {
-                index1 = cardType[3];
+                lastType = cardType[3];
                 for (int i = 3; i > 0; --i)
                     cardType[i] = cardType[i-1];
-                cardType[0] = index1;
-                index2 = cardNumber[3];
+                cardType[0] = lastType;
+                lastNumber = cardNumber[3];
                 for (int i = 3; i > 0; --i)
                     cardNumber[i] = cardNumber[i - 1];
-                cardNumber[0] = index2;
+                cardNumber[0] = lastNumber;
             }
             ShowLastHandCards(cardType, cardNumber, winCardIndex);
         }
