@@ -180,7 +180,7 @@ namespace WelbeLix
             recontraButton.GetComponent<OnToggleDownSwitchColor_TalkPanel>().Toggle(isRecontra);
 		}
 
-		public void ShowPlayedCards(int[] cardTypeToggles, int[] cardNumber, int winCardIndex)
+		public void ShowPlayedCards(int[] cardType, int[] cardNumber, int winCardIndex)
 		{
 			showCardGroupRects[lastShowCard].DOLocalMoveY(-200, 1f).SetEase(Ease.OutBack);
 			lastShowCard++;
@@ -188,7 +188,7 @@ namespace WelbeLix
 
 			for (int i = 0; i < 4; i++)
 			{
-				showCardImages[4 * lastShowCard + i].sprite = cards[cardTypeToggles[i]][cardNumber[i]];
+				showCardImages[4 * lastShowCard + i].sprite = cards[cardType[i]][cardNumber[i]];
 
 				if (i == winCardIndex)
 					showCardBackgroundImages[4 * lastShowCard + i].enabled = true;
@@ -256,7 +256,7 @@ namespace WelbeLix
 				bottomPlayerScoreRect.DOAnchorPosX(300, 1);
 			}
 		}
-		public void ShowGameUI2(bool active)
+		public void ShowRoundUI(bool active)
 		{
 			lastCardsRect.DOKill(true);
 			rightPlayerScoreRect.DOKill();

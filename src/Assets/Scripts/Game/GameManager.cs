@@ -605,7 +605,7 @@ namespace WelbeLix {
         }
         private void HideUIForBazar(bool value)
         {
-            gameMenuManager.ShowGameUI2(!value);
+            gameMenuManager.ShowRoundUI(!value);
         }
         private void SetGlobalScores(int[] scores,int playerTeam)
         {
