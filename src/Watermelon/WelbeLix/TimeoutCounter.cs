@@ -96,8 +96,8 @@ namespace WelbeLix
         IEnumerator UpdateIE(float time)
         {
             Stop = false;
-            float t1 = Time.time;
-            float t2 = 0;
+            float startTime = Time.time;
+            float now = 0;
 
             float maxTime = time - 0.03f;
 
@@ -108,14 +108,14 @@ namespace WelbeLix
                     Stop = false;
                     break;
                 }
-                t2 = Time.time;
+                now = Time.time;
 
 
-                if (isVIP) timeoutVIPImage.fillAmount = 1f - 1f / (maxTime / (t2 - t1));
-                else timeoutSimpleImage.fillAmount = 1f - 1f / (maxTime / (t2 - t1));
+                if (isVIP) timeoutVIPImage.fillAmount = 1f - 1f / (maxTime / (now - startTime));
+                else timeoutSimpleImage.fillAmount = 1f - 1f / (maxTime / (now - startTime));
                 yield return new WaitForSeconds(Time.deltaTime);
 
-            } while (t2 - t1 < maxTime);
+            } while (now - startTime < maxTime);
 
             outerCircleImage.DOColor(outerColor, 0.2f).SetId("timeout" + id);
             innerCircleImage.DOColor(innerColor, 0.2f).SetId("timeout" + id);
