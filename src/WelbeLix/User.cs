@@ -341,7 +341,7 @@ namespace WelbeLix
 		{
 			talkedTypeGameobject.SetActive(false);
 			talkedTypeImage.sprite = talkTypeSprites[cardType];
-			TalkenAnimation();
+			TalkedAnimation();
 		}
 
 		public void ClearSigns()
@@ -495,7 +495,7 @@ namespace WelbeLix
 
 		}
 
-		private void TalkenAnimation ()
+		private void TalkedAnimation ()
 		{
 			talkedGameobject.SetActive(true);
 			talkedTypeGameobject.SetActive(true);
