@@ -242,11 +242,11 @@ namespace WelbeLix
             }
         }
 
-        private void UpdateTimers(long[] timers, long[] timers2)
+        private void UpdateTimers(long[] timers_start, long[] timers_end)
         {
             for (int i = 0; i < items.Length; i++)
             {
-                item_effect[i].InitTimer(timers[i], timers2[i]);
+                item_effect[i].InitTimer(timers_start[i], timers_end[i]);
             }
         }
 
