@@ -272,9 +272,9 @@ namespace WelbeLix
 
 				float animPercent = curve_end.Evaluate(percent);
 
-				float speed = Mathf.Lerp (last_angle, _finalAngle, animPercent);
+				float wheel_angle = Mathf.Lerp (last_angle, _finalAngle, animPercent);
 
-				wheel.localEulerAngles = new Vector3 (0, 0, speed*spin_direction);
+				wheel.localEulerAngles = new Vector3 (0, 0, wheel_angle*spin_direction);
 
 				if (percent >= 1f) {
 					_isSpin = false;					
