@@ -28,11 +28,11 @@ public class Position_Item : OneP.InfinityScrollView.InfinityBaseItem
         position.color = Position_Manager.instance.Get_Place_Color(Index);
         game.text = Position_Manager.instance.Get_Game(Index) + "/" + Position_Manager.instance.Get_Max_Game();
 
-        int c = 0;
+        int place = 0;
 
-        place_image.sprite = Position_Manager.instance.Get_Place_Image(Index, ref c);
+        place_image.sprite = Position_Manager.instance.Get_Place_Image(Index, ref place);
         place_image.color = Color.white;
-        if (c == -1)
+        if (place == -1)
         {
             place_image.color = Color.clear;
         }
