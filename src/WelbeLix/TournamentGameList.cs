@@ -29,11 +29,11 @@ namespace WelbeLix
         public void Open(string name, long endDate, string score, string position, string reward)
         {
             OpenPanel(name, endDate);
-            Init2(score, position, reward);
+            SetPlayerResult(score, position, reward);
             ShowTab();
         }
 
-        public void Init2(string score, string position, string reward)
+        public void SetPlayerResult(string score, string position, string reward)
         {
             scoreText.text = score;
             positionText.text = position;

@@ -424,7 +424,7 @@ namespace WelbeLix {
 			
 
 			if(index == currentIndex) {
-				tournamentGameList.Init2(userScores[index],userPositions[index],userRewards[index]);
+				tournamentGameList.SetPlayerResult(userScores[index],userPositions[index],userRewards[index]);
 			}
 		}
 
