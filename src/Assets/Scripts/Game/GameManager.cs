@@ -48,7 +48,7 @@ namespace WelbeLix {
                 gameMenuManager = GameObject.FindObjectOfType<GameMenuManager>();
         }
 
-        public void setUsers(int[] usersList, int[] usersId, String[] username, String[] name, int[] wins, int[] loses, int[] total, int[] leaves, int[] level, bool[] isBot, bool newGame, bool[] isVIP, List<int>[] gifts, Dictionary<string, int>[] badgeLevelDictionaries)
+        public void setUsers(int[] usersList, int[] usersId, String[] username, String[] name, int[] wins, int[] loses, int[] leaves, int[] total, int[] level, bool[] isBot, bool newGame, bool[] isVIP, List<int>[] gifts, Dictionary<string, int>[] badgeLevelDictionaries)
         {
 
             if (newGame)
@@ -95,7 +95,7 @@ namespace WelbeLix {
             }
 
             for (int i = 0; i < 4; ++i)
-                getUserById(usersId[i]).setUserInfo(usersId[i], username[i], name[i], wins[i], loses[i], total[i], leaves[i], level[i], usersId[i] == playerId, isBot[i], isVIP[i], gifts[i].ToArray(),badgeLevelDictionaries[i]);
+                getUserById(usersId[i]).setUserInfo(usersId[i], username[i], name[i], wins[i], loses[i], leaves[i], total[i], level[i], usersId[i] == playerId, isBot[i], isVIP[i], gifts[i].ToArray(),badgeLevelDictionaries[i]);
 
             users[0].team = users[2].team = 0;
             users[1].team = users[3].team = 1;
