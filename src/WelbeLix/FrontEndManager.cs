@@ -942,8 +942,8 @@ namespace WelbeLix
         {
             int userId = 0;
 
-            int isContra = 0;
-            int isRecontra = 0;
+            int contraUser = 0;
+            int recontraUser = 0;
 
             System.Object getter = null;
 
@@ -971,7 +971,7 @@ namespace WelbeLix
                 {
                     isContraGetter.TryGetValue("userId", out getter);
                     if (getter != null)
-                        isContra = Convert_ToInt32(getter);
+                        contraUser = Convert_ToInt32(getter);
                 }
             }
 
@@ -984,11 +984,11 @@ namespace WelbeLix
                 {
                     isRecontraGetter.TryGetValue("userId", out getter);
                     if (getter != null)
-                        isRecontra = Convert_ToInt32(getter);
+                        recontraUser = Convert_ToInt32(getter);
                 }
             }
 
-            Dispatcher.Current.BeginInvoke(() => { GameManager.instance.FirstPlay(userId, suit, isContra, isRecontra); });
+            Dispatcher.Current.BeginInvoke(() => { GameManager.instance.FirstPlay(userId, suit, contraUser, recontraUser); });
         }
 
         void PLAYED_CARD_evt(Dictionary<String, System.Object> dict)
@@ -1470,8 +1470,8 @@ namespace WelbeLix
 
                 int cardType = -1;
                 int user = -1;
-                int isContra = 0;
-                int isRecontra = 0;
+                int contraUser = 0;
+                int recontraUser = 0;
                 int nextUser = -1;
 
                 List<BazarTalk> bazar = new List<BazarTalk>();
@@ -1535,7 +1535,7 @@ namespace WelbeLix
                         ((Dictionary<string, object>)getter).TryGetValue("user", out getter);
                     }
                     if (getter != null)
-                        isContra = Convert_ToInt32(getter);
+                        contraUser = Convert_ToInt32(getter);
                 }
 
                 bazarInfo.TryGetValue("isRecontra", out getter);
@@ -1546,14 +1546,14 @@ namespace WelbeLix
                         ((Dictionary<string, object>)getter).TryGetValue("user", out getter);
                     }
                     if (getter != null)
-                        isRecontra = Convert_ToInt32(getter);
+                        recontraUser = Convert_ToInt32(getter);
                 }
 
                 data.TryGetValue("nextUser", out getter);
                 if (getter != null)
                     nextUser = Convert_ToInt32(((List<System.Object>)getter)[0]);
 
-                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.setLastSessionBazarInfo(bazar, cardType, user, isContra, isRecontra, bazarState, nextUser); });
+                Dispatcher.Current.BeginInvoke(() => { GameManager.instance.setLastSessionBazarInfo(bazar, cardType, user, contraUser, recontraUser, bazarState, nextUser); });
 
                 Dispatcher.Current.BeginInvoke(() => { onContinueLastSession(); });
             }
