@@ -369,8 +369,8 @@ namespace WelbeLix {
 			
 			string[] name = new string[json.list.Count];
 			string[] date = new string[json.list.Count];
-			string[] ranking = new string[json.list.Count];
-			int[] rewards = new int[json.list.Count];
+			string[] rewards = new string[json.list.Count];
+			int[] places = new int[json.list.Count];
 
 			historyGamesCount = json.list.Count;
 			for (int i = 0; i < json.list.Count; i++) {
@@ -379,7 +379,7 @@ namespace WelbeLix {
 				date[i] = (new DateTime(1970, 1, 1).AddMilliseconds(endTime)).ToShortDateString();
 			}
 
-			History_Manager.instance.InitScroller(name, date, ranking, rewards);
+			History_Manager.instance.InitScroller(name, date, rewards, places);
 		}
 
 		void OnTournamentGetUser(JSONObject json) {
