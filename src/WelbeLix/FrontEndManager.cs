@@ -2380,12 +2380,12 @@ namespace WelbeLix
                 channel_game_server.publish(data);
         }
 
-        public void sendGift(int giftIndex, int receiverId)
+        public void sendGift(int giftId, int receiverId)
         {
             var data = new Dictionary<string, System.Object>()
             {
                 {"event", (long)EventType.GIFT_SEND },
-                {"giftId", giftIndex },
+                {"giftId", giftId },
                 {"receiverId", receiverId }
             };
 
