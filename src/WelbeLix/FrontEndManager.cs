@@ -2228,15 +2228,15 @@ namespace WelbeLix
         {
             int giftId = 0;
             System.Object getter = null;
-            bool isPass = false;
+            bool success = false;
 
             dict.TryGetValue("success", out getter);
             if(getter != null)
             {
-                isPass = Convert_ToBoolean(getter);
+                success = Convert_ToBoolean(getter);
             }
 
-            if (isPass)
+            if (success)
             {
                 dict.TryGetValue("giftId", out getter);
                 if (getter != null)
