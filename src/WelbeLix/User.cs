@@ -373,11 +373,11 @@ namespace WelbeLix
 
 		public void ShowTalk(string talk)
 		{
-			bool green = true;
+			bool autohide = true;
 
 			if (talk == "Pass" || talk == "Contra" || talk == "Recontra")
-				green = false;
-			talkingCloud.Talk(talk, green);
+				autohide = false;
+			talkingCloud.Talk(talk, autohide);
 		}
 
 		public void ChatDialogue(int id)
