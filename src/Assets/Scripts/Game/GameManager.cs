@@ -143,16 +143,16 @@ namespace WelbeLix {
 
             this.state = state;
         }
-        public void setLastSessionBazarInfo(List<BazarTalk> bazarTalks, int cardType, int userId, int isContra, int isRecontra, int bazarState, int nextUser)
+        public void setLastSessionBazarInfo(List<BazarTalk> bazarTalks, int cardType, int userId, int contraUser, int recontraUser, int bazarState, int nextUser)
         {
             if (bazarState == -1)
             {
                 if (userId != -1)
                     getUserById(userId).setTalk(cardType);
-                if (isContra != 0)
-                    getUserById(isContra).setContra();
-                if (isRecontra != 0)
-                    getUserById(isRecontra).setRecontra();
+                if (contraUser != 0)
+                    getUserById(contraUser).setContra();
+                if (recontraUser != 0)
+                    getUserById(recontraUser).setRecontra();
             }
             else
             {
