@@ -168,7 +168,7 @@ namespace WelbeLix
 			announcePanelGameobject.SetActive(false);
 		}
 
-		public void OnTalked(int cardType, bool isContra, bool isRecontra)
+		public void OnTalked(int cardType, bool closeContra, bool closeRecontra)
 		{
 			cardType++;
 			for (int i = 0; i < cardType; i++)
@@ -176,8 +176,8 @@ namespace WelbeLix
 				talkButtons[i].GetComponent<OnToggleDownSwitchColor_TalkPanel>().Toggle(true);
 			}
 
-			contraButton.GetComponent<OnToggleDownSwitchColor_TalkPanel>().Toggle(isContra);
-            recontraButton.GetComponent<OnToggleDownSwitchColor_TalkPanel>().Toggle(isRecontra);
+			contraButton.GetComponent<OnToggleDownSwitchColor_TalkPanel>().Toggle(closeContra);
+            recontraButton.GetComponent<OnToggleDownSwitchColor_TalkPanel>().Toggle(closeRecontra);
 		}
 
 		public void ShowPlayedCards(int[] cardType, int[] cardNumber, int winCardIndex)
