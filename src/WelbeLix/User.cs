@@ -395,9 +395,9 @@ namespace WelbeLix
 			userGift.SetGifts(gifts);
 		}
 
-		public void ReceiveGift(int index, Vector3 from)
+		public void ReceiveGift(int giftId, Vector3 from)
 		{
-			userGift.ReceiveGift(index, from);
+			userGift.ReceiveGift(giftId, from);
 		}
 
 		public void PublishAnnounce(string[] announces)

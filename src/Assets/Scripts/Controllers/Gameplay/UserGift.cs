@@ -7,7 +7,7 @@ public class UserGift : MonoBehaviour
 {
     [SerializeField]
     private Image giftImage;
-    private int receivingGiftIndex = 0;
+    private int receivingGiftId = 0;
     private int giftNow = 0;
 
     private List<int> giftList = new List<int>();
@@ -40,11 +40,11 @@ public class UserGift : MonoBehaviour
         giftImage.DOKill();
         giftImage.DOFade(0f, 0f);
     }
-    public void ReceiveGift(int index, Vector3 from)
+    public void ReceiveGift(int giftId, Vector3 from)
     {
         isBlinking = false;
-        receivingGiftIndex = index;
-        giftList.Add(receivingGiftIndex);
+        receivingGiftId = giftId;
+        giftList.Add(receivingGiftId);
         giftNow = giftList.Count - 1;
         fromPosition = from;
         giftImage.transform.DOKill();
@@ -53,7 +53,7 @@ public class UserGift : MonoBehaviour
     }
     private void StartReceiving()
     {
-        giftImage.sprite = Gifts.GetGift(receivingGiftIndex);
+        giftImage.sprite = Gifts.GetGift(receivingGiftId);
         giftImage.color = Color.white;
         giftImage.transform.position = fromPosition;
 
