@@ -373,11 +373,11 @@ namespace WelbeLix
 
 		public void ShowTalk(string talk)
 		{
-			bool green = true;
+			bool autohide = true;
 
 			if (talk == "Pass" || talk == "Contra" || talk == "Recontra")
-				green = false;
-			talkingCloud.Talk(talk, green);
+				autohide = false;
+			talkingCloud.Talk(talk, autohide);
 		}
 
 		public void ChatDialogue(int id)
@@ -395,9 +395,9 @@ namespace WelbeLix
 			userGift.SetGifts(gifts);
 		}
 
-		public void ReceiveGift(int index, Vector3 from)
+		public void ReceiveGift(int giftId, Vector3 from)
 		{
-			userGift.ReceiveGift(index, from);
+			userGift.ReceiveGift(giftId, from);
 		}
 
 		public void PublishAnnounce(string[] announces)
