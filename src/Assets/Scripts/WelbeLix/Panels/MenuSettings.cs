@@ -64,7 +64,7 @@ namespace WelbeLix
 
         private void Start()
         {
-            setLanguage();
+            setLanguageButtons();
 
             languageEnglishButton.transform.localPosition = languageStartPosistion;
             languageRussianButton.transform.localPosition = languageStartPosistion;
@@ -84,7 +84,7 @@ namespace WelbeLix
             instance.gameObject.SetActive(true);
         }
 
-        private void setLanguage()
+        private void setLanguageButtons()
         {
             languageEnglishButton.onClick.RemoveAllListeners();
             languageRussianButton.onClick.RemoveAllListeners();
@@ -229,7 +229,7 @@ namespace WelbeLix
                     break;
             }
 
-            setLanguage();
+            setLanguageButtons();
             closeLanguages();
         }
 
