@@ -31,7 +31,7 @@ namespace WelbeLix
             amountStartPosition = amountText.rectTransform.localPosition;
         }
 
-        // count: the gold chips the pack brings (its caller gives it as old minus new total, hence the sign is dropped)
+        // count: the gold chips the pack brings (its caller gives it as the new total less the old; the sign is dropped)
         public static void ShowChips(int count)
         {
             instance.gameObject.SetActive(true);
